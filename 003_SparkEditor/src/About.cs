@@ -202,9 +202,9 @@ namespace SparkEditor
 
                 // Only the two professional products have their own title; every other product
                 // falls through to string 141.
-                if (SparkLines.License.Product == SparkLines.Product.SparkProfessional)
+                if (SparkLines.License.Product == SparkLines.Product.SPM)
                     this.lblProgram.Text = Resources.GetString(140);
-                else if (SparkLines.License.Product == SparkLines.Product.SparkExportProfessional)
+                else if (SparkLines.License.Product == SparkLines.Product.SPML)
                     this.lblProgram.Text = Resources.GetString(142);
                 else
                     this.lblProgram.Text = Resources.GetString(141);

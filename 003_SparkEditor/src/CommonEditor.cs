@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using SparkLines;
 
-using SparkExport;
+using Pelmerel.SparkExport;
 
 namespace SparkEditor
 {

@@ -456,7 +456,7 @@ namespace SparkEditor
 				// The license file is "lservrc" in the folder of the executing assembly, e.g.
 				// C:\App\Spark.exe gives C:\App\lservrc. On failure the result is null.
 				sRetVal = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				int iPos = sRetVal.LastIndexOf("\\");
+				int iPos = sRetVal.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 				sRetVal = sRetVal.Substring(0, iPos);
 				sRetVal = string.Format("{0}\\lservrc", sRetVal);
 			}

@@ -59,6 +59,25 @@ namespace SparkEditor
 			return sRetVal;
 		}
 
+		internal static string GetString(string key)
+		{
+			string sRetVal = null;
+			try
+			{
+				// Keyed strings, as the range fields' tips and the address labels name them.
+				sRetVal = _ResourceManager.GetString(key);
+
+				if (sRetVal == null)
+					sRetVal = "Res " + key;
+			} 
+			catch
+			{
+				sRetVal = "Res " + key;
+			}
+
+			return sRetVal;
+		}
+
 		internal static string GetString(int id, params object[] args)
 		{
 			string format = GetString (id);

@@ -11,6 +11,9 @@ using Microsoft.Win32;
 
 using SparkLines;
 using Pelmerel.SparkExport;
+using Excel = Microsoft.Office.Interop.Excel;
+using Word = Microsoft.Office.Interop.Word;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
 namespace SparkEditor
 {
@@ -24,7 +27,7 @@ namespace SparkEditor
         private string mstrFileHelpEN;
         private string mstrFileHelpDE;
 
-        private ctlRangeSelect mctlRangeSelect = null;
+        private ctlRange mctlRangeSelect = null;
         private TextBox mtxtValues = null;
         private Formula mobjFormula = null;
         private Excel.Range mobjFormulaRange = null;
@@ -32,7 +35,7 @@ namespace SparkEditor
         private PowerPoint.Selection mobjPPTSel = null;
         private ctlRange mctlRangeCurrent = null;
         private EditModeEnum mobjEditMode = EditModeEnum.Regular;
-        private SparkTypeEnum mobjSparkType = SparkTypeEnum.BAR;
+        private SparkTypeEnum mobjSparkType = SparkTypeEnum.Bar;
         private ArrayList mobjListPicBoxes = null;
         private SparkOffice mobjSparkOffice = null;
         private SparkImage mobjSparkImage = null;
@@ -220,7 +223,7 @@ namespace SparkEditor
 			{
 				cboGenerateAs.SelectedIndex = 0;
 
-				mctlRangeSelect = new ctlRangeSelect();
+				mctlRangeSelect = new ctlRange();
                 mctlRangeSelect.Width = Width;
 				mctlRangeSelect.Dock = DockStyle.Top;
 				mctlRangeSelect.Visible = false;
@@ -1298,6 +1301,75 @@ namespace SparkEditor
 		}
 
         /// <summary>
+        /// Initializes the dialog's events that the designer does not attach.
+        /// </summary>
+		private void InitEventHandlers()
+		{
+			try
+			{
+				FormClosing += new FormClosingEventHandler(this.SparkEdit_FormClosing);
+
+				mnuBars.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuBarsNormal.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuBarsOutline.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuBarsNarrow.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuBarsNarrowOutline.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuLines.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuLinesMarkers.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuDots.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuWinLose.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuPie.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuHorBar.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuHorBarFilled.Click += new EventHandler(this.mnuSparkType_Click);
+				mnuHorBarOutline.Click += new EventHandler(this.mnuSparkType_Click);
+
+				previewStripMenuItem.CheckedChanged += new EventHandler(this.previewStripMenuItem_CheckedChanged);
+
+				cboGenerateAs.GotFocus += new EventHandler(this.cboGenerateAs_GotFocus);
+				cboGenerateAs.KeyDown += new KeyEventHandler(this.cboGenerateAs_KeyDown);
+
+				mtxtValues.KeyDown += new KeyEventHandler(this.mtxtValues_KeyDown);
+
+				// The panels report their changes, so the preview follows every edit.
+				mctlBarsLines.Scaling.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlBarsLines.Values.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlBarsLines.ColPosNeg.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlBarsLines.CtlStdDev.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlWinLose.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlPie.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlHorBars.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlHorBars.Scaling.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlHorBars.ColPosNeg.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+				mctlAddress.Width.StateChanged += new BaseCtl.StateChangedHandler(this.mctl_StateChanged);
+
+				mctlBarsLines.Scaling.ScalingChanged += new ctlScaling.ScalingChangedHandler(this.mctl_ScalingChanged);
+
+				// F1 and F11 in any field open the help or switch the language.
+				mctlAddress.Source.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlAddress.Target.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlAddress.Formula.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlRangeSelect.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlBarsLines.Values.ControlKeyPressed += new ctlValues.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlBarsLines.Scaling.ControlKeyPressed += new ctlScaling.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlBarsLines.Scaling.RangeMax.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlBarsLines.Scaling.RangeMin.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlHorBars.Scaling.ControlKeyPressed += new ctlScaling.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlHorBars.Scaling.RangeMax.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+				mctlHorBars.Scaling.RangeMin.ControlKeyPressed += new ctlRange.ControlKeyHandler(this.FocusableControl_KeyPressed);
+
+				// Selections in Excel fill the field being picked or edited.
+				if (mobjAppXL != null)
+					mobjAppXL.SheetSelectionChange += new Excel.AppEvents_SheetSelectionChangeEventHandler(this.mobjAppXL_SheetSelectionChange);
+
+				InitRangeEventHandlers();
+			}
+			catch (Exception ex)
+			{
+				Tracing.TraceException(ex);
+			}
+		}
+
+        /// <summary>
         /// Initializes the ckontrol's events.
         /// </summary>
 		private void InitRangeEventHandlers()
@@ -1482,7 +1554,7 @@ namespace SparkEditor
 
 					// Horizontal bars additionally need both scaling bounds before OK and Apply
 					// are allowed.
-					if (btnApply.Enabled == true && (SparkType == SparkTypeEnum.HOR_BAR || SparkType == SparkTypeEnum.HOR_BAR_OUTLINE))
+					if (btnApply.Enabled == true && (SparkType == SparkTypeEnum.HorBar || SparkType == SparkTypeEnum.HorBarOutline))
 					{
 						string strMin = mctlHorBars.Scaling.RangeMin.Values;
 						string strMax = mctlHorBars.Scaling.RangeMax.Values;
@@ -1599,11 +1671,11 @@ namespace SparkEditor
 
                 switch (SparkType)
                 {
-                    case SparkTypeEnum.LINE:
+                    case SparkTypeEnum.Line:
 
-                    case SparkTypeEnum.DOT:
+                    case SparkTypeEnum.Points:
 
-                    case SparkTypeEnum.LINE_DOT:
+                    case SparkTypeEnum.LinePoints:
 
                         if (InsertType == InsertTypeEnum.Image)
                             mobjSpark.StdDev = mctlBarsLines.StdDev;
@@ -1617,19 +1689,19 @@ namespace SparkEditor
 				{
 					switch (SparkType)
 					{
-						case SparkTypeEnum.LINE:
+						case SparkTypeEnum.Line:
             
-						case SparkTypeEnum.DOT:
+						case SparkTypeEnum.Points:
             
-						case SparkTypeEnum.LINE_DOT:
+						case SparkTypeEnum.LinePoints:
             
-						case SparkTypeEnum.BAR:
+						case SparkTypeEnum.Bar:
                     
-						case SparkTypeEnum.BAR_OUTLINE:
+						case SparkTypeEnum.BarOutline:
                     
-						case SparkTypeEnum.BAR_NARROW:
+						case SparkTypeEnum.BarNarrow:
                     
-						case SparkTypeEnum.BAR_NARROW_OUTLINE:
+						case SparkTypeEnum.BarNarrowOutline:
 
 							mobjSpark.ColorPos = mctlBarsLines.ColPosNeg.ColorPos;
 							mobjSpark.ColorNeg = mctlBarsLines.ColPosNeg.ColorNeg;
@@ -1653,7 +1725,7 @@ namespace SparkEditor
 
 							break;
 
-						case SparkTypeEnum.WIN_LOSE:
+						case SparkTypeEnum.WinLoose:
 							mobjSpark.ColorPos = mctlWinLose.ColorWin;
 							mobjSpark.ColorNeg = mctlWinLose.ColorLoose;
 							mobjSpark.ColorMax = mctlWinLose.ColorTie;
@@ -1665,7 +1737,7 @@ namespace SparkEditor
 
 							break;
 
-						case SparkTypeEnum.PIE:
+						case SparkTypeEnum.Pie:
 							mobjSpark.ShowFirst = false;
 							mobjSpark.ShowLast = false;
 							mobjSpark.ShowMaxMin = false;
@@ -1675,8 +1747,8 @@ namespace SparkEditor
 							break;
 
 
-						case SparkTypeEnum.HOR_BAR:
-						case SparkTypeEnum.HOR_BAR_OUTLINE:
+						case SparkTypeEnum.HorBar:
+						case SparkTypeEnum.HorBarOutline:
 
 							mobjSpark.ShowFirst = mctlHorBars.ShowVal;
 							mobjSpark.ColorPos = mctlHorBars.ColPos;
@@ -1695,26 +1767,26 @@ namespace SparkEditor
 
 				switch (SparkType)
 				{
-					case SparkTypeEnum.LINE:
+					case SparkTypeEnum.Line:
             
-					case SparkTypeEnum.DOT:
+					case SparkTypeEnum.Points:
             
-					case SparkTypeEnum.LINE_DOT:
+					case SparkTypeEnum.LinePoints:
             
-					case SparkTypeEnum.BAR:
+					case SparkTypeEnum.Bar:
                     
-					case SparkTypeEnum.BAR_OUTLINE:
+					case SparkTypeEnum.BarOutline:
                     
-					case SparkTypeEnum.BAR_NARROW:
+					case SparkTypeEnum.BarNarrow:
                     
-					case SparkTypeEnum.BAR_NARROW_OUTLINE:
+					case SparkTypeEnum.BarNarrowOutline:
 
 						mobjSpark.Scaling = mctlBarsLines.Scaling.Scaling;
 
 						// With global scaling, min and max may each be a range, a workbook name or
 						// a typed number. GetValues resolves them to text, which double.Parse
 						// reads in the current culture. An empty result leaves that bound unset.
-						if (mobjSpark.Scaling == ScalingEnum.GLOBAL)
+						if (mobjSpark.Scaling == ScalingEnum.UserDef)
 						{
 							mobjSpark.MultiSpark = true;
 
@@ -1733,12 +1805,12 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.HOR_BAR:
-					case SparkTypeEnum.HOR_BAR_OUTLINE:
+					case SparkTypeEnum.HorBar:
+					case SparkTypeEnum.HorBarOutline:
 
 						// Horizontal bars always scale globally, so they always need both bounds.
 						// SetButtonPanelStateXL blocks OK and Apply until both are filled.
-						mobjSpark.Scaling = ScalingEnum.GLOBAL;
+						mobjSpark.Scaling = ScalingEnum.UserDef;
 
 						strMax = GetValues(mctlHorBars.Scaling.RangeMax.Values);
 
@@ -1778,23 +1850,23 @@ namespace SparkEditor
 
 				switch (SparkType)
 				{
-					case SparkTypeEnum.LINE:
+					case SparkTypeEnum.Line:
                 
-					case SparkTypeEnum.DOT:
+					case SparkTypeEnum.Points:
                 
-					case SparkTypeEnum.LINE_DOT:
+					case SparkTypeEnum.LinePoints:
 
-                    case SparkTypeEnum.BAR:
+                    case SparkTypeEnum.Bar:
                     
-					case SparkTypeEnum.BAR_OUTLINE:
+					case SparkTypeEnum.BarOutline:
                     
-					case SparkTypeEnum.BAR_NARROW:
+					case SparkTypeEnum.BarNarrow:
                     
-					case SparkTypeEnum.BAR_NARROW_OUTLINE:
+					case SparkTypeEnum.BarNarrowOutline:
 
-					case SparkTypeEnum.HOR_BAR:
+					case SparkTypeEnum.HorBar:
                 
-					case SparkTypeEnum.HOR_BAR_OUTLINE:
+					case SparkTypeEnum.HorBarOutline:
 
 						// Formulas always follow the source range's number format. Font and image
 						// inserts follow it only when FormatInfo asks for source formatting, and
@@ -2118,10 +2190,10 @@ namespace SparkEditor
                         cboGenerateAs.Items.Add(Resources.GetString(112));
 						cboGenerateAs.Items.Add(Resources.GetString(111));
 
-						// The Formula item exists only for the SM product. This shifts the index
+						// The Formula item exists only for the SPM product. This shifts the index
 						// of the last item, so the InsertType getter and setter must follow the
 						// same rule.
-						if (License.Product == Product.SM)
+						if (License.Product == Product.SPM)
 							cboGenerateAs.Items.Add(Resources.GetString(110));
 
                         cboGenerateAs.Items.Add(Resources.GetString(113));
@@ -2256,7 +2328,7 @@ namespace SparkEditor
 					case FormulaTypeEnum.BarScaled:
 
 						this.btnSparkType.Image = Resources.GetImage("sampleb_t");
-						this.SparkType = SparkTypeEnum.BAR;
+						this.SparkType = SparkTypeEnum.Bar;
 				
 						break;
 
@@ -2266,7 +2338,7 @@ namespace SparkEditor
 					case FormulaTypeEnum.BarOutlineScaled:
 
 						this.btnSparkType.Image = Resources.GetImage("samplebo_t");
-						this.SparkType = SparkTypeEnum.BAR_OUTLINE;
+						this.SparkType = SparkTypeEnum.BarOutline;
 
 						break;
 
@@ -2276,7 +2348,7 @@ namespace SparkEditor
 					case FormulaTypeEnum.BarNarrowScaled:
 
 						this.btnSparkType.Image = Resources.GetImage("samplebn_t");
-						this.SparkType = SparkTypeEnum.BAR_NARROW;
+						this.SparkType = SparkTypeEnum.BarNarrow;
 
 						break;
 				
@@ -2287,7 +2359,7 @@ namespace SparkEditor
 
 						this.btnSparkType.Image = Resources.GetImage("samplebno_t");
 
-						this.SparkType = SparkTypeEnum.BAR_NARROW_OUTLINE;
+						this.SparkType = SparkTypeEnum.BarNarrowOutline;
 				
 						break;
 
@@ -2297,7 +2369,7 @@ namespace SparkEditor
 					case FormulaTypeEnum.LineScaled:
 
 						this.btnSparkType.Image = Resources.GetImage("samplel_t");
-						this.SparkType = SparkTypeEnum.LINE;
+						this.SparkType = SparkTypeEnum.Line;
                 
 						break;
 
@@ -2308,7 +2380,7 @@ namespace SparkEditor
 
 						this.btnSparkType.Image = Resources.GetImage("samplelp_t");
 
-						this.SparkType = SparkTypeEnum.LINE_DOT;
+						this.SparkType = SparkTypeEnum.LinePoints;
 						break;
 
 					case FormulaTypeEnum.ColPoint:
@@ -2318,33 +2390,33 @@ namespace SparkEditor
 
 						this.btnSparkType.Image = Resources.GetImage("samplep_t");
                 
-						this.SparkType = SparkTypeEnum.DOT;
+						this.SparkType = SparkTypeEnum.Points;
 						break;
 
 					case FormulaTypeEnum.ColWinLose:
 					case FormulaTypeEnum.Whisker:
 						this.btnSparkType.Image = Resources.GetImage("samplewl_t");
-						this.SparkType = SparkTypeEnum.WIN_LOSE;
+						this.SparkType = SparkTypeEnum.WinLoose;
 						break;
 
 					case FormulaTypeEnum.ColPie:
 					case FormulaTypeEnum.Pie:
 						this.btnSparkType.Image = Resources.GetImage("samplepie_t");
-						this.SparkType = SparkTypeEnum.PIE;
+						this.SparkType = SparkTypeEnum.Pie;
 						break;
 
 					case FormulaTypeEnum.ColHorBar:
 					case FormulaTypeEnum.HorBar:
 
 						this.btnSparkType.Image = Resources.GetImage("samplehb_t");
-						this.SparkType = SparkTypeEnum.HOR_BAR;
+						this.SparkType = SparkTypeEnum.HorBar;
 						break;
 
 					case FormulaTypeEnum.ColHorBarOutline:
 					case FormulaTypeEnum.HorBarOutline:
 
 						this.btnSparkType.Image = Resources.GetImage("samplehbh_t");
-						this.SparkType = SparkTypeEnum.HOR_BAR_OUTLINE;
+						this.SparkType = SparkTypeEnum.HorBarOutline;
 						break;
 				}
 
@@ -2444,16 +2516,16 @@ namespace SparkEditor
 
 			try
 			{
-				if (SparkType == SparkTypeEnum.HOR_BAR || SparkType == SparkTypeEnum.HOR_BAR_OUTLINE)
+				if (SparkType == SparkTypeEnum.HorBar || SparkType == SparkTypeEnum.HorBarOutline)
 					mctlAddress.ShowWidth = true;
 				else
 					mctlAddress.ShowWidth = false;
 
 				switch (SparkType)
 				{
-					case SparkTypeEnum.LINE:
-					case SparkTypeEnum.DOT:
-					case SparkTypeEnum.LINE_DOT:
+					case SparkTypeEnum.Line:
+					case SparkTypeEnum.Points:
+					case SparkTypeEnum.LinePoints:
 
 						if (InsertType == InsertTypeEnum.Image)
 							mctlBarsLines.ShowCtlStdDev = true;
@@ -2462,10 +2534,10 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.BAR:
-					case SparkTypeEnum.BAR_OUTLINE:
-					case SparkTypeEnum.BAR_NARROW:
-					case SparkTypeEnum.BAR_NARROW_OUTLINE:
+					case SparkTypeEnum.Bar:
+					case SparkTypeEnum.BarOutline:
+					case SparkTypeEnum.BarNarrow:
+					case SparkTypeEnum.BarNarrowOutline:
 
 						mctlBarsLines.ShowCtlStdDev = false;
 
@@ -2474,13 +2546,13 @@ namespace SparkEditor
 
 				switch (SparkType)
 				{
-					case SparkTypeEnum.LINE:
-					case SparkTypeEnum.DOT:
-					case SparkTypeEnum.LINE_DOT:
-					case SparkTypeEnum.BAR:
-					case SparkTypeEnum.BAR_OUTLINE:
-					case SparkTypeEnum.BAR_NARROW:
-					case SparkTypeEnum.BAR_NARROW_OUTLINE:
+					case SparkTypeEnum.Line:
+					case SparkTypeEnum.Points:
+					case SparkTypeEnum.LinePoints:
+					case SparkTypeEnum.Bar:
+					case SparkTypeEnum.BarOutline:
+					case SparkTypeEnum.BarNarrow:
+					case SparkTypeEnum.BarNarrowOutline:
 						//Additional height/ height to subtract
 
 						intHeight = 366;
@@ -2492,7 +2564,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.WIN_LOSE:
+					case SparkTypeEnum.WinLoose:
 
 						if (ShowPreview)
 							intHeight = 228 + mctlPreview.Height;
@@ -2501,7 +2573,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.PIE:
+					case SparkTypeEnum.Pie:
 
 						if (ShowPreview)
 							intHeight = 208 + mctlPreview.Height;
@@ -2510,8 +2582,8 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.HOR_BAR:
-					case SparkTypeEnum.HOR_BAR_OUTLINE:
+					case SparkTypeEnum.HorBar:
+					case SparkTypeEnum.HorBarOutline:
 
 						if (ShowPreview)
 							intHeight = 300 + mctlPreview.Height;
@@ -2527,15 +2599,15 @@ namespace SparkEditor
 					case InsertTypeEnum.Image:
 					case InsertTypeEnum.Formula:
 
-						if (SparkType == SparkTypeEnum.WIN_LOSE)
+						if (SparkType == SparkTypeEnum.WinLoose)
 						{
 							mctlWinLose.Visible = true;
 						}
-						else if (SparkType == SparkTypeEnum.PIE)
+						else if (SparkType == SparkTypeEnum.Pie)
 						{
 							mctlPie.Visible = true;
 						}
-						else if (SparkType == SparkTypeEnum.HOR_BAR || SparkType == SparkTypeEnum.HOR_BAR_OUTLINE)
+						else if (SparkType == SparkTypeEnum.HorBar || SparkType == SparkTypeEnum.HorBarOutline)
 						{
 							mctlHorBars.ShowFormat = true;
 						}
@@ -2548,17 +2620,17 @@ namespace SparkEditor
 					// height, since a mono spark has no colours to set.
 					case InsertTypeEnum.FormulaMono:
 
-						if (SparkType == SparkTypeEnum.WIN_LOSE)
+						if (SparkType == SparkTypeEnum.WinLoose)
 						{
 							mctlWinLose.Visible = false;
 							intHeight -= mctlWinLose.Height;
 						}
-						else if (SparkType == SparkTypeEnum.PIE)
+						else if (SparkType == SparkTypeEnum.Pie)
 						{
 							mctlPie.Visible = false;
 							intHeight -= mctlPie.Height;
 						}
-						else if (SparkType == SparkTypeEnum.HOR_BAR || SparkType == SparkTypeEnum.HOR_BAR_OUTLINE)
+						else if (SparkType == SparkTypeEnum.HorBar || SparkType == SparkTypeEnum.HorBarOutline)
 						{
 							mctlHorBars.ShowFormat = false;
 
@@ -2633,13 +2705,13 @@ namespace SparkEditor
 								mtstSpark.Visible = true;
 								mctlAddress.Visible = true;
 
-								if(mobjSparkType == SparkTypeEnum.WIN_LOSE)
+								if(mobjSparkType == SparkTypeEnum.WinLoose)
 									mctlWinLose.Visible = true;
 
-								else if(mobjSparkType == SparkTypeEnum.PIE)
+								else if(mobjSparkType == SparkTypeEnum.Pie)
 									mctlPie.Visible = true;
 
-                                else if(mobjSparkType == SparkTypeEnum.HOR_BAR || mobjSparkType == SparkTypeEnum.HOR_BAR_OUTLINE)
+                                else if(mobjSparkType == SparkTypeEnum.HorBar || mobjSparkType == SparkTypeEnum.HorBarOutline)
 									mctlHorBars.Visible = true;
 
 								else
@@ -2744,7 +2816,7 @@ namespace SparkEditor
 
 				switch (SparkType)
 				{
-					case SparkTypeEnum.BAR:
+					case SparkTypeEnum.Bar:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColBar;
@@ -2768,7 +2840,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.BAR_OUTLINE:
+					case SparkTypeEnum.BarOutline:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColBarOutline;
@@ -2792,7 +2864,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.BAR_NARROW:
+					case SparkTypeEnum.BarNarrow:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColBarNarrow;
@@ -2816,7 +2888,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.BAR_NARROW_OUTLINE:
+					case SparkTypeEnum.BarNarrowOutline:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColBarNarrowOutline;
@@ -2840,7 +2912,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.LINE_DOT:
+					case SparkTypeEnum.LinePoints:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColLinePoint;
@@ -2864,7 +2936,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.LINE:
+					case SparkTypeEnum.Line:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColLine;
@@ -2886,7 +2958,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.DOT:
+					case SparkTypeEnum.Points:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColPoint;
@@ -2908,7 +2980,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.WIN_LOSE:
+					case SparkTypeEnum.WinLoose:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColWinLose;
@@ -2917,7 +2989,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.PIE:
+					case SparkTypeEnum.Pie:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColPie;
@@ -2926,7 +2998,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.HOR_BAR:
+					case SparkTypeEnum.HorBar:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColHorBar;
@@ -2935,7 +3007,7 @@ namespace SparkEditor
 
 						break;
 
-					case SparkTypeEnum.HOR_BAR_OUTLINE:
+					case SparkTypeEnum.HorBarOutline:
 
 						if (InsertType == InsertTypeEnum.Formula)
 							objType = FormulaTypeEnum.ColHorBarOutline;
@@ -3188,8 +3260,8 @@ namespace SparkEditor
 		{
 			// The combo index only has meaning together with the host and the license, because
 			// GetResources fills the list differently for each. For Excel or no host the order is
-			// Font, Image, then Formula only when the product is SM, then FormulaMono. So index 2
-			// is Formula for SM and FormulaMono otherwise. Word and PowerPoint get only Font and
+			// Font, Image, then Formula only when the product is SPM, then FormulaMono. So index 2
+			// is Formula for SPM and FormulaMono otherwise. Word and PowerPoint get only Font and
 			// Image. Any index this getter does not map falls back to Font.
 			get
 			{
@@ -3197,7 +3269,7 @@ namespace SparkEditor
 
 				if (WhichHost == WhichHostEnum.Excel || WhichHost == WhichHostEnum.None)
 				{
-					if (License.Product == Product.SM)
+					if (License.Product == Product.SPM)
 					{
 						switch (cboGenerateAs.SelectedIndex)
 						{
@@ -3248,7 +3320,7 @@ namespace SparkEditor
 			}
 
 			// This setter is the reverse of the getter's mapping. FormulaMono goes to index 3
-			// under SM and to index 2 otherwise. On Word or PowerPoint, Formula falls back to
+			// under SPM and to index 2 otherwise. On Word or PowerPoint, Formula falls back to
 			// index 0 (Font) because those hosts have no formula item. Changing SelectedIndex
 			// raises cboGenerateAs_SelectedIndexChanged, which resizes the dialog and redraws the
 			// preview.
@@ -3276,7 +3348,7 @@ namespace SparkEditor
 
 						case InsertTypeEnum.FormulaMono:
 
-							if (License.Product == Product.SM)
+							if (License.Product == Product.SPM)
 							{
 								if (cboGenerateAs.SelectedIndex != 3)
 									cboGenerateAs.SelectedIndex = 3;
@@ -3316,9 +3388,9 @@ namespace SparkEditor
 		{
 			try
 			{
-				if (License.Product == Product.SM)
+				if (License.Product == Product.SPM)
 					this.Text = Resources.GetString(140);
-				else if (License.Product == Product.P)
+				else if (License.Product == Product.SPML)
 					this.Text = Resources.GetString(142);
 				else
 					this.Text = Resources.GetString(141);
@@ -3375,8 +3447,8 @@ namespace SparkEditor
 						// Win/lose and pie are drawn by SparkImage. Every other type goes through
 						// SparkImageNoFont. Both renderers are created once and reused with the
 						// current spark.
-						case SparkTypeEnum.WIN_LOSE:
-						case SparkTypeEnum.PIE:
+						case SparkTypeEnum.WinLoose:
+						case SparkTypeEnum.Pie:
 
 							if (mobjSparkImage == null)
 								mobjSparkImage = new SparkImage();
@@ -3629,39 +3701,39 @@ namespace SparkEditor
 					// The stored spark type is mapped to its colored formula only to set the
 					// button image and visible panels. Types without a case here just keep the
 					// stored SparkType.
-					mobjSparkType = (SparkTypeEnum)objRegKey.GetValue("SparkType", (int)SparkTypeEnum.BAR);
+					mobjSparkType = (SparkTypeEnum)objRegKey.GetValue("SparkType", (int)SparkTypeEnum.Bar);
 
 					switch (mobjSparkType)
 					{
-						case SparkTypeEnum.BAR:
+						case SparkTypeEnum.Bar:
 							SetDialogForFormula(FormulaTypeEnum.ColBar);
 							break;
 						
-						case SparkTypeEnum.LINE:
+						case SparkTypeEnum.Line:
 							SetDialogForFormula(FormulaTypeEnum.ColLine);
 							break;
 						
-						case SparkTypeEnum.LINE_DOT:
+						case SparkTypeEnum.LinePoints:
 							SetDialogForFormula(FormulaTypeEnum.ColLinePoint);
 							break;
 						
-						case SparkTypeEnum.DOT:
+						case SparkTypeEnum.Points:
 							SetDialogForFormula(FormulaTypeEnum.ColPoint);
 							break;
 						
-						case SparkTypeEnum.WIN_LOSE:
+						case SparkTypeEnum.WinLoose:
 							SetDialogForFormula(FormulaTypeEnum.ColWinLose);
 							break;
 						
-						case SparkTypeEnum.PIE:
+						case SparkTypeEnum.Pie:
 							SetDialogForFormula(FormulaTypeEnum.ColPie);
 							break;
 						
-						case SparkTypeEnum.HOR_BAR:
+						case SparkTypeEnum.HorBar:
 							SetDialogForFormula(FormulaTypeEnum.ColHorBar);
 							break;
 						
-						case SparkTypeEnum.HOR_BAR_OUTLINE:
+						case SparkTypeEnum.HorBarOutline:
 							SetDialogForFormula(FormulaTypeEnum.ColHorBarOutline);
 							break;
 					}
@@ -3936,7 +4008,7 @@ namespace SparkEditor
 
 						// The strip is always written as images\mysparkticker0.png under the
 						// export path. The HTML refers to it by the matching relative path.
-						strMetaFile = Path.Combine(strPath, string.Format("images\\mysparkticker{0}.png", 0));
+						strMetaFile = Path.Combine(Path.Combine(strPath, "images"), string.Format("mysparkticker{0}.png", 0));
 						bmpX.Save(strMetaFile, ImageFormat.Png);
 
 						strSource[0] = string.Format("./images/mysparkticker{0}.png", 0);

@@ -225,9 +225,8 @@ namespace SparkEditor
 							ctlSource.ValidNumeric = true;
 							ctlSource.ValidNumericMulti = true;
 						}
-						//Pie and Gantt need checking
-						if( objSparkType == SparkLines.SparkTypeEnum.Pie ||
-							objSparkType == SparkLines.SparkTypeEnum.Gantt )
+						//Pie needs checking
+						if( objSparkType == SparkLines.SparkTypeEnum.Pie )
 						{
 							ctlSource.ValidMultiCell = false;
 							ctlSource.ValidName = false;

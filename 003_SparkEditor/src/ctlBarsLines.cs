@@ -101,10 +101,10 @@ namespace SparkEditor
         {
             try
             {
-                if (License.Product < Product.BarsLinesOnly)
+                if (SparkLines.License.Product < Product.SPM)
                 {
                 }
-                else if (License.Product == Product.BarsLinesOnly)
+                else if (SparkLines.License.Product == Product.SPM)
                 {
                 }
 
@@ -544,7 +544,7 @@ namespace SparkEditor
             this.mctlScaling.Location = new System.Drawing.Point(0, 101);
             this.mctlScaling.Margin = new System.Windows.Forms.Padding(0);
             this.mctlScaling.Name = "mctlScaling";
-            this.mctlScaling.Scaling = SparkLines.ScalingEnum.NoScaling;
+            this.mctlScaling.Scaling = SparkLines.ScalingEnum.ZeroToMax;
             this.mctlScaling.SelectedIndex = 0;
             this.mctlScaling.Size = new System.Drawing.Size(226, 78);
             this.mctlScaling.TabIndex = 5;

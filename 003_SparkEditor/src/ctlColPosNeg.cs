@@ -171,12 +171,12 @@ namespace SparkEditor
         {
             try
             {
-                // Product levels are compared by order: below ColColPosNegOnly disables the
+                // Product levels are compared by order: below SPM disables the
                 // control, exactly that level enables it, and higher levels leave Enabled
                 // unchanged.
-                if (License.Product < Product.ColColPosNegOnly)
+                if (SparkLines.License.Product < Product.SPM)
                     this.Enabled = false;
-                else if (License.Product == Product.ColColPosNegOnly) 
+                else if (SparkLines.License.Product == Product.SPM) 
                     this.Enabled = true;
             }
             catch (Exception ex)

@@ -65,10 +65,10 @@ namespace SparkEditor
         {
             try
             {
-                // Any product below SparkMax disables the panel. A value above SparkMax leaves the
+                // Any product below SPM disables the panel. A value above SPM leaves the
                 // enabled state as it was.
-                if ((int)SparkLines.License.Product < (int)SparkLines.Product.SparkMax) this.Enabled = false;
-                else if (SparkLines.License.Product == SparkLines.Product.SparkMax) this.Enabled = true;
+                if ((int)SparkLines.License.Product < (int)SparkLines.Product.SPM) this.Enabled = false;
+                else if (SparkLines.License.Product == SparkLines.Product.SPM) this.Enabled = true;
             }
             catch (Exception ex)
             {

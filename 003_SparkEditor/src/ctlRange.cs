@@ -27,8 +27,8 @@ namespace SparkEditor
         private Excel.Application mobjXLApp			= null;
         private System.Windows.Forms.ToolTip mobjTip= null;
 
-        private int mintTipFocus;
-        private int mintTipNoFocus;
+        private object mobjTipFocus;
+        private object mobjTipNoFocus;
         private bool mbShowTip						= false;
 
         private ValidFor mobjValidFor;
@@ -87,11 +87,11 @@ namespace SparkEditor
             {
                 base.OnLoad(e);
 
-                // Both tip ids must be above zero to count as set; the resource text is formatted
-                // with a line break as argument {0}.
-                if (ShowTip && mintTipNoFocus > 0)
+                // A tip counts as set once it is given, as a resource id or key; the resource text
+                // is formatted with a line break as argument {0}.
+                if (ShowTip && mobjTipNoFocus != null)
                 {
-                    string strInfo = String.Format(Resources.GetString(mintTipNoFocus),"\r\n"); 
+                    string strInfo = String.Format(Resources.GetString(mobjTipNoFocus.ToString()),"\r\n"); 
                     mobjTip.SetToolTip(txtAddress,strInfo);
                 }
             }
@@ -371,18 +371,18 @@ namespace SparkEditor
                 {
                     // Each call makes a new Font, and the old one is not disposed here.
                     lblValues.Font = new Font(lblValues.Font, FontStyle.Bold);
-                    if (ShowTip && mintTipFocus > 0)
+                    if (ShowTip && mobjTipFocus != null)
                     {
-                        string strInfo = String.Format(Resources.GetString(mintTipFocus),"\r\n"); 
+                        string strInfo = String.Format(Resources.GetString(mobjTipFocus.ToString()),"\r\n"); 
                         mobjTip.SetToolTip(txtAddress,strInfo);
                     }
                 }
                 else
                 {
                     lblValues.Font = new Font(lblValues.Font, FontStyle.Regular);
-                    if (ShowTip && mintTipNoFocus > 0)
+                    if (ShowTip && mobjTipNoFocus != null)
                     {
-                        string strInfo = String.Format(Resources.GetString(mintTipNoFocus),"\r\n"); 
+                        string strInfo = String.Format(Resources.GetString(mobjTipNoFocus.ToString()),"\r\n"); 
                         mobjTip.SetToolTip(txtAddress,strInfo);
                     }
                 }
@@ -462,20 +462,20 @@ namespace SparkEditor
 
 
 
-        public int TipFocus
+        public object TipFocus
         {
             get
-            {return mintTipFocus;}
+            {return mobjTipFocus;}
             set
-            {mintTipFocus = value;}
+            {mobjTipFocus = value;}
         }
 
-        public int TipNoFocus
+        public object TipNoFocus
         {
             get
-            {return mintTipNoFocus;}
+            {return mobjTipNoFocus;}
             set
-            {mintTipNoFocus = value;}
+            {mobjTipNoFocus = value;}
         }
 
         public bool ShowTip

@@ -25,7 +25,7 @@ namespace SparkEditor
 		/// Cached scaling mode; the Scaling getter refreshes it from the combo index on every read,
 		/// so it is only authoritative when the combo has no selection.
 		/// </summary>
-		private SparkLines.ScalingEnum mobjScaling = ScalingEnum.None;
+		private SparkLines.ScalingEnum mobjScaling = ScalingEnum.ZeroToMax;
 		
 		private ToolTip mobjTip = null;
 		private bool mbScalingComboVisible = true;
@@ -197,12 +197,12 @@ namespace SparkEditor
 				{
 					RangeMax.ButtonXL.Enabled = false;
 					RangeMin.ButtonXL.Enabled = false;
-					if (License.Product < Product.Pro)
+					if (License.Product < Product.SPM)
 					{
-						// Below Pro, scaling is forced back to "0...max" before the panel is
+						// Below SPM, scaling is forced back to "0...max" before the panel is
 						// disabled, so a stored setting cannot stay active unseen.
-						if (Scaling != ScalingEnum.None)
-							Scaling = ScalingEnum.None;
+						if (Scaling != ScalingEnum.ZeroToMax)
+							Scaling = ScalingEnum.ZeroToMax;
 						this.Enabled = false;
 					}
 					else
@@ -210,13 +210,13 @@ namespace SparkEditor
 				}
 				else if (objHost == WhichHostEnum.Excel)
 				{
-					if (License.Product == Product.Mono)
+					if (License.Product == Product.FREE)
 					{
-						if (Scaling != ScalingEnum.None)
-							Scaling = ScalingEnum.None;
+						if (Scaling != ScalingEnum.ZeroToMax)
+							Scaling = ScalingEnum.ZeroToMax;
 						this.Enabled = false;
 					}
-					else if (License.Product == Product.Win || License.Product == Product.Mono)
+					else if (License.Product == Product.SPML || License.Product == Product.FREE)
 					{
 						// With this licence the panel stays usable only for FormulaMono inserts;
 						// any other insert type resets scaling to "0...max".
@@ -224,7 +224,7 @@ namespace SparkEditor
 							this.Enabled = true;
 						else
 						{
-							Scaling = ScalingEnum.None;
+							Scaling = ScalingEnum.ZeroToMax;
 							this.Enabled = false;
 						}
 					}
@@ -336,7 +336,7 @@ namespace SparkEditor
 				RangeMax.Label = Resources.GetString(162);
 				RangeMin.Label = Resources.GetString(161);
 				// Items are replaced by index, so the order 0, 1, 2 must keep matching ScalingEnum
-				// None, MinMax, UserDef.
+				// ZeroToMax, MinToMax, UserDef.
 				cboScaling.Items[0] = Resources.GetString(165);
 				cboScaling.Items[1] = Resources.GetString(166);
 				cboScaling.Items[2] = Resources.GetString(167);
@@ -352,7 +352,7 @@ namespace SparkEditor
 		{
 			try
 			{
-				Scaling = ScalingEnum.None;
+				Scaling = ScalingEnum.ZeroToMax;
 			}
 			catch(Exception ex)
 			{
@@ -372,7 +372,7 @@ namespace SparkEditor
 					{
 						// The default passed in is an enum, but a stored value comes back as the
 						// int written by WriteSettings and is cast back to the enum.
-						Scaling = (ScalingEnum)objSub.GetValue("Scaling", ScalingEnum.None);
+						Scaling = (ScalingEnum)objSub.GetValue("Scaling", ScalingEnum.ZeroToMax);
 						// Fallbacks give a 0 to 1 range when nothing is stored yet.
 						RangeMin.Values = objSub.GetValue("ScaleMin", "0").ToString();
 						RangeMax.Values = objSub.GetValue("ScaleMax", "1").ToString();
@@ -448,10 +448,10 @@ namespace SparkEditor
 				switch(cboScaling.SelectedIndex)
 				{
 					case 0:
-						mobjScaling = ScalingEnum.None;
+						mobjScaling = ScalingEnum.ZeroToMax;
 						break;
 					case 1:
-						mobjScaling = ScalingEnum.MinMax;
+						mobjScaling = ScalingEnum.MinToMax;
 						break;
 					case 2:
 						mobjScaling = ScalingEnum.UserDef;

@@ -159,12 +159,12 @@ namespace SparkEditor
         {
             try
             {
-                // Below Evaluation the panel is disabled, and at Evaluation it is enabled. Higher
+                // Below SPM the panel is disabled, and at SPM it is enabled. Higher
                 // products leave Enabled as it already is.
-                if (((int)SparkLines.License.Product < (int)SparkLines.Product.Evaluation))
+                if (((int)SparkLines.License.Product < (int)SparkLines.Product.SPM))
                     this.Enabled = false;
 
-                else if ((SparkLines.License.Product == SparkLines.Product.Evaluation))
+                else if ((SparkLines.License.Product == SparkLines.Product.SPM))
                     this.Enabled = true;
             }
             catch (Exception exc)

@@ -424,9 +424,9 @@ namespace SparkEditor {
 
     public void LicenseCheck() {
       try {
-        // Below Pro, only the Last marker stays available. chkMax is not cleared here directly; it
+        // Below SPM, only the Last marker stays available. chkMax is not cleared here directly; it
         // follows chkMin through the mirror handler.
-        if (SparkLines.License.Product < Product.mcetPro) {
+        if (SparkLines.License.Product < Product.SPM) {
           chkFirst.Checked = false;
           chkTrend.Checked = false;
           chkMin.Checked = false;
@@ -441,7 +441,7 @@ namespace SparkEditor {
           btnColMin.Enabled = false;
           btnColMax.Enabled = false;
         }
-        else if (SparkLines.License.Product == Product.mcetPro) {
+        else if (SparkLines.License.Product == Product.SPM) {
           chkFirst.Enabled = true;
           chkLast.Enabled = true;
           chkTrend.Enabled = true;

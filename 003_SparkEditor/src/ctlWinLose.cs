@@ -86,11 +86,11 @@ namespace SparkEditor
         {
             try
             {
-                // Products ordered below SparkProfessional disable the control and
-                // SparkProfessional enables it. Any product above it leaves Enabled unchanged.
-                if (SparkLines.License.Product < SparkLines.Product.SparkProfessional)
+                // Products ordered below SPM disable the control and
+                // SPM enables it. Any product above it leaves Enabled unchanged.
+                if (SparkLines.License.Product < SparkLines.Product.SPM)
                     this.Enabled = false;
-                else if (SparkLines.License.Product == SparkLines.Product.SparkProfessional)
+                else if (SparkLines.License.Product == SparkLines.Product.SPM)
                     this.Enabled = true;
             }
             catch (System.Exception exc)

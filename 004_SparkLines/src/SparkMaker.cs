@@ -2046,7 +2046,7 @@ namespace SparkLines
 			try
 			{
 				// displays my dialog box.
-				LicenseDlg objDlg = new LicenseDlg();
+				SparkEditor.LicenseDlg objDlg = new SparkEditor.LicenseDlg();
 				if (!License.Granted) objDlg.ShowRTF = true;
 				else objDlg.ShowRTF = false;
 				objDlg.ShowDialog();
@@ -2149,7 +2149,7 @@ namespace SparkLines
 						
 						// The image is written to the images subfolder under the export path, and
 						// the HTML refers to it through a matching relative path.
-						string strImages = Path.Combine(strPath, string.Format("images\\mysparkticker{0}.png", 0));
+						string strImages = Path.Combine(Path.Combine(strPath, "images"), string.Format("mysparkticker{0}.png", 0));
 						objBitmap.Save(strImages, System.Drawing.Imaging.ImageFormat.Png);
 
 						arrPath[0] = string.Format("./images/mysparkticker{0}.png", 0);

@@ -7,11 +7,12 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
 using System.Windows.Forms;
-using SparkExport;
-using Excel;
-using VBIDE;
-using Word;
-using PowerPoint;
+using Pelmerel.SparkExport;
+using Excel = Microsoft.Office.Interop.Excel;
+using VBIDE = Microsoft.Vbe.Interop;
+using Word = Microsoft.Office.Interop.Word;
+using PowerPoint = Microsoft.Office.Interop.PowerPoint;
+using Office = Microsoft.Office.Core;
 
 namespace SparkLines
 {
@@ -91,8 +92,8 @@ namespace SparkLines
 				// Tiers below 2, when LicCheck is set, still get full formatting for a Line spark
 				// with ZeroToMax scaling. Every other type or scaling falls back to the plain
 				// legend font.
-				if ((objSpark.SparkType != SparkExport.SparkTypeEnum.Line ||
-					objSpark.Scaling != SparkExport.ScalingEnum.ZeroToMax) &&
+				if ((objSpark.SparkType != SparkTypeEnum.Line ||
+					objSpark.Scaling != ScalingEnum.ZeroToMax) &&
 					LicCheck == true &&
 					(int)License.Product < 2)
 				{

@@ -43,8 +43,8 @@ namespace SparkLines
 		private System.Windows.Forms.RadioButton radPoint;
 		private System.Windows.Forms.RadioButton radLinePoint;
 		private System.Windows.Forms.RadioButton radLine;
-		private System.Windows.Forms.LinkLabel lnkStdDev;
-		private System.Windows.Forms.NumericUpDown numStdDev;
+		protected System.Windows.Forms.LinkLabel lnkStdDev;
+		protected System.Windows.Forms.NumericUpDown numStdDev;
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Label lblSymbol;
 		private System.Windows.Forms.Label lblNumFormat;
@@ -58,7 +58,7 @@ namespace SparkLines
 		private System.Windows.Forms.RadioButton radScaleUserDef;
 		private System.Windows.Forms.Panel pnlColoring;
 		private System.Windows.Forms.Label lblColoring;
-		private System.Windows.Forms.Panel pnlRepresentation;
+		protected System.Windows.Forms.Panel pnlRepresentation;
 		private System.Windows.Forms.Label lblStyle;
 		private System.Windows.Forms.Label lblStatistics;
 		private System.Windows.Forms.ComboBox cboDecPlaces;
@@ -74,6 +74,9 @@ namespace SparkLines
 		private System.ComponentModel.Container components = null;
 
 		private System.Drawing.Color mcolStdDevCol = System.Drawing.Color.FromArgb(189, 201, 217);
+
+		// registry subkey of the settings; ctlBars keeps its own
+		protected string mstrSubKey = "Lines";
 
 		public ctlLines()
 		{
@@ -1110,9 +1113,9 @@ namespace SparkLines
 			{
 				if(objKey != null)
 				{
-					// All line-chart settings go into a "Lines" subkey under the caller's key;
+					// All settings go into the mstrSubKey subkey under the caller's key;
 					// ReadSettings uses the same name.
-					RegistryKey objSubKey = objKey.CreateSubKey("Lines");
+					RegistryKey objSubKey = objKey.CreateSubKey(mstrSubKey);
 
 					if(objSubKey != null)
 					{
@@ -1158,7 +1161,7 @@ namespace SparkLines
 				{
 					// CreateSubKey opens the key or creates it, so reading on a first run gets an
 					// empty key and every GetValue falls back to its default.
-					RegistryKey objSubKey = objKey.CreateSubKey("Lines");
+					RegistryKey objSubKey = objKey.CreateSubKey(mstrSubKey);
 
 					if(objSubKey != null)
 					{

@@ -114,14 +114,14 @@ namespace SparkLines
     }
 
    /// <summary>
-   /// Only the licence level changes the control: below SPL the value box is disabled, at SPM it is
+   /// Only the licence level changes the control: below SPM the value box is disabled, at SPM it is
    /// turned back on, and at any other level it is left as it is.
    /// </summary>
    public void LicenseCheck()
     {
      try
       {
-       if (License.Product < Product.SPL)
+       if (License.Product < Product.SPM)
         {
          numValue.Enabled = false;
         }

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SparkExport;
+using Pelmerel.SparkExport;
 
 namespace SparkLines
 {

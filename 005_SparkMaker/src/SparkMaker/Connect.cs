@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Extensibility;
 using SparkLines;
+using Excel = Microsoft.Office.Interop.Excel;
 #region Excel Interop
 using stdole;
 #endregion
@@ -375,7 +376,7 @@ namespace SparkMaker
 
 				mobjSparkOffice.BarSparkTarget (Min, Max, Source1, Scaling, Target,
 																		ColPos, ColNeg, ColFirst, ColLast, ColTrend, ColMin, ColMax, ShowFirst, ShowTrend, ShowLast, ShowMinMax,
-																		SparkTypeEnum.NarrowBar);
+																		SparkTypeEnum.BarNarrow);
 			}
 			catch ( Exception E )  
 			{
@@ -422,7 +423,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ();
 
-				mobjSparkOffice.PointLineSparkTarget (Min, Max, Source1, SparkTypeEnum.Dot, Scaling, Target,
+				mobjSparkOffice.PointLineSparkTarget (Min, Max, Source1, SparkTypeEnum.Points, Scaling, Target,
 																							ColPos, ColNeg, ColFirst, ColLast, ColTrend, ColMin, ColMax, ShowFirst, ShowTrend, ShowLast, ShowMinMax);
 			}
 			catch ( Exception E )  
@@ -445,7 +446,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ();
 
-				mobjSparkOffice.PointLineSparkTarget (Min, Max, Source1, SparkTypeEnum.LineDot, Scaling, Target,
+				mobjSparkOffice.PointLineSparkTarget (Min, Max, Source1, SparkTypeEnum.LinePoints, Scaling, Target,
 																							ColPos, ColNeg, ColFirst, ColLast, ColTrend, ColMin, ColMax, ShowFirst, ShowTrend, ShowLast, ShowMinMax);
 			}
 			catch ( Exception E )  
@@ -513,10 +514,10 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				// The plain form passes null Min and Max with NoScaling. The ScaledMM form passes
-				// nulls with MinMax, and the Scaled form forwards the user's Min and Max with
-				// NoMinMax.
-				sReturn = mobjSparkOffice.BarSpark (null, null, Source1, SparkLines.ScalingEnum.NoScaling);
+				// The plain form passes null Min and Max with ZeroToMax. The ScaledMM form passes
+				// nulls with MinToMax, and the Scaled form forwards the user's Min and Max with
+				// UserDef.
+				sReturn = mobjSparkOffice.BarSpark (null, null, Source1, SparkLines.ScalingEnum.ZeroToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -539,7 +540,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.BarSpark (null, null, Source1, SparkLines.ScalingEnum.MinMax);
+				sReturn = mobjSparkOffice.BarSpark (null, null, Source1, SparkLines.ScalingEnum.MinToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -562,7 +563,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.BarSpark (Min, Max, Source1, SparkLines.ScalingEnum.NoMinMax);
+				sReturn = mobjSparkOffice.BarSpark (Min, Max, Source1, SparkLines.ScalingEnum.UserDef);
 			}
 			catch ( Exception E )  
 			{
@@ -585,7 +586,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.BarNarrowSpark (null, null, Source1, SparkLines.ScalingEnum.NoScaling);
+				sReturn = mobjSparkOffice.BarNarrowSpark (null, null, Source1, SparkLines.ScalingEnum.ZeroToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -608,7 +609,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.BarNarrowSpark (null, null, Source1, SparkLines.ScalingEnum.MinMax);
+				sReturn = mobjSparkOffice.BarNarrowSpark (null, null, Source1, SparkLines.ScalingEnum.MinToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -631,7 +632,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.BarNarrowSpark (Min, Max, Source1, SparkLines.ScalingEnum.NoMinMax);
+				sReturn = mobjSparkOffice.BarNarrowSpark (Min, Max, Source1, SparkLines.ScalingEnum.UserDef);
 			}
 			catch ( Exception E )  
 			{
@@ -703,7 +704,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Dot, SparkLines.ScalingEnum.NoScaling);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Points, SparkLines.ScalingEnum.ZeroToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -726,7 +727,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Dot, SparkLines.ScalingEnum.MinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Points, SparkLines.ScalingEnum.MinToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -749,7 +750,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.Dot, SparkLines.ScalingEnum.NoMinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.Points, SparkLines.ScalingEnum.UserDef);
 			}
 			catch ( Exception E )  
 			{
@@ -772,7 +773,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.LineDot, SparkLines.ScalingEnum.NoScaling);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.LinePoints, SparkLines.ScalingEnum.ZeroToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -795,7 +796,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.LineDot, SparkLines.ScalingEnum.MinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.LinePoints, SparkLines.ScalingEnum.MinToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -818,7 +819,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.LineDot, SparkLines.ScalingEnum.NoMinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.LinePoints, SparkLines.ScalingEnum.UserDef);
 			}
 			catch ( Exception E )  
 			{
@@ -841,7 +842,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.NoScaling);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.ZeroToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -864,7 +865,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.MinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (null, null, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.MinToMax);
 			}
 			catch ( Exception E )  
 			{
@@ -887,7 +888,7 @@ namespace SparkMaker
 				if ( mobjSparkOffice == null )
 					mobjSparkOffice = new SparkOffice ((Excel.Application) applicationObject);
 
-				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.NoMinMax);
+				sReturn = mobjSparkOffice.PointLineSpark (Min, Max, Source1, SparkTypeEnum.Line, SparkLines.ScalingEnum.UserDef);
 			}
 			catch ( Exception E )  
 			{

@@ -108,7 +108,7 @@ namespace SparkMaker
             {
                 // Below Professional, only the Excel host passes; Word and PowerPoint fail the
                 // check.
-                if (License.Product < Product.Professional)
+                if (License.Product < Product.SPM)
                     if ((this.mobjAppWord != null) || (this.mobjAppPPT != null))
                         bResult = false;
             }
@@ -747,7 +747,7 @@ namespace SparkMaker
                     if (this.mobjAppExcel != null)
                         this.mobjSparkDlg.WhichHost = SparkLines.WhichHostEnum.Excel;
                     else if (this.mobjAppPPT != null)
-                        this.mobjSparkDlg.WhichHost = SparkLines.WhichHostEnum.Powerpoint;
+                        this.mobjSparkDlg.WhichHost = SparkLines.WhichHostEnum.PowerPoint;
                     else if (this.mobjAppWord != null)
                         this.mobjSparkDlg.WhichHost = SparkLines.WhichHostEnum.Word;
 
@@ -786,7 +786,7 @@ namespace SparkMaker
                     // 0.0 and the link stays hidden.
                     if ((this.mobjAppExcel != null) && (this.XLVersion() >= 10.0))
                     {
-                        if (License.Product == Product.Professional)
+                        if (License.Product == Product.SPM)
                         {
                             this.mobjSparkDlg.LinkInsertFormula.Visible = true;
                             this.mobjSparkDlg.LinkInsertFormula.Click += new EventHandler(LinkInsertFormula_Click);
@@ -833,7 +833,7 @@ namespace SparkMaker
                         this.mobjEditor = new SparkEdit(
                             this.mobjAppExcel, objFormulaRange);
                     else if (this.mobjAppPPT != null)
-                        this.mobjEditor = new SparkEdit(SparkEditor.WhichHostEnum.Powerpoint);
+                        this.mobjEditor = new SparkEdit(SparkEditor.WhichHostEnum.PowerPoint);
                     else if (this.mobjAppWord != null)
                         this.mobjEditor = new SparkEdit(SparkEditor.WhichHostEnum.Word);
 

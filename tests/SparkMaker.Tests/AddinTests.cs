@@ -1,0 +1,223 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Pelmerel.Licensing;
+using SparkEditor;
+using Xunit;
+using Office = Microsoft.Office.Core;
+using Excel = Microsoft.Office.Interop.Excel;
+using Word = Microsoft.Office.Interop.Word;
+
+namespace SparkMaker.Tests
+{
+	/// <summary>
+	/// The add-in as Office loads it: new Connect(), OnConnection, OnStartupComplete, then the
+	/// user's clicks and the host's events, and OnBeginShutdown. The licence server stand-in refuses,
+	/// so this runs as SparkMaker Free. Each test shuts its add-in down: ButtonLoaded is static.
+	/// </summary>
+	public class AddinTests
+	{
+		const string cShow3x = @".DEFAULT\Software\Pelmerel & Company\SparkMaker\Show3xButton";
+		static Array mobjCustom = new object[0];
+
+		Excel.Application mobjXL = new Excel.Application();
+		Excel.Worksheet mobjSheet;
+
+		public AddinTests()
+		{
+			mobjSheet = (Excel.Worksheet)mobjXL.ActiveSheet;
+			mobjXL.get_Range("A1").Value2 = 1.5;
+			mobjXL.get_Range("A2").Value2 = 2.0;
+			mobjXL.get_Range("A3").Value2 = "x";
+			mobjXL.get_Range("B1").Formula = "=Sparkline(A1:A3)";
+		}
+
+		static Connect Load(object objApp)
+		{
+			Connect objConnect = new Connect();
+			objConnect.OnConnection(objApp, Extensibility.ext_ConnectMode.ext_cm_Startup, null, ref mobjCustom);
+			objConnect.OnStartupComplete(ref mobjCustom);
+			return objConnect;
+		}
+
+		static void Shutdown(Connect objConnect)
+		{
+			objConnect.OnBeginShutdown(ref mobjCustom);
+		}
+
+		static Office.CommandBarButton Button(Office.CommandBars objBars, string strCaption)
+		{
+			foreach (Office.CommandBar objBar in objBars)
+				foreach (Office.CommandBarControl objCtl in objBar.Controls)
+					if (objCtl.Caption == strCaption) return (Office.CommandBarButton)objCtl;
+			return null;
+		}
+
+		static int ControlCount(Office.CommandBars objBars)
+		{
+			return objBars.Cast<Office.CommandBar>().Sum(objBar => objBar.Controls.Count);
+		}
+
+		static T OpenForm<T>() where T : Form
+		{
+			return Application.OpenForms.OfType<T>().FirstOrDefault();
+		}
+
+		/// <summary>The licence reminder (a modal LicenseDlg) is closed once its loop shows it.</summary>
+		static void CloseReminder()
+		{
+			Timer objTimer = new Timer();
+			objTimer.Interval = 50;
+			objTimer.Tick += delegate
+			{
+				LicenseDlg objDlg = OpenForm<LicenseDlg>();
+				if (objDlg != null && objDlg.Visible)
+				{
+					objTimer.Stop();
+					objDlg.Close();
+				}
+			};
+			objTimer.Start();
+		}
+
+		[Fact]
+		public void LoadAddsTheButtonsOnceAndShutdownHidesThem()
+		{
+			Office.CommandBars objBars = mobjXL.CommandBars;
+			int nBefore = ControlCount(objBars);
+			Registry.Users.CreateSubKey(cShow3x);
+			try
+			{
+				Connect objFirst = Load(mobjXL);
+				Assert.True(OfficeHost.ButtonLoaded);
+				Assert.True(Button(objBars, "SparkMaker3").Enabled);
+				Assert.True(Button(objBars, "SparkMaker4").Enabled);
+				Assert.True(objBars["SparkMaker4"].Visible);
+				Office.CommandBarControl objEdit = objBars["Cell"].Controls["Insert Sparkline..."];
+				Assert.Equal(nBefore + 3, ControlCount(objBars));
+
+				Load(mobjXL);
+				Assert.Equal(nBefore + 3, ControlCount(objBars));
+
+				// The user hides the bar; shutdown keeps that for the next load.
+				objBars["SparkMaker4"].Visible = false;
+				Shutdown(objFirst);
+				Assert.False(OfficeHost.ButtonLoaded);
+				Assert.False(objBars["SparkMaker"].Visible);
+				Assert.False(objEdit.Visible);
+
+				Connect objLater = Load(mobjXL);
+				Assert.Equal(nBefore + 3, ControlCount(objBars));
+				Assert.False(objBars["SparkMaker4"].Visible);
+				Assert.True(objEdit.Visible);
+				objBars["SparkMaker4"].Visible = true;
+				Shutdown(objLater);
+			}
+			finally
+			{
+				Registry.Users.DeleteSubKey(cShow3x);
+			}
+		}
+
+		[Fact]
+		public void SparkMaker4OpensTheEditorAndShutdownClosesItAndReleasesTheLicence()
+		{
+			// One Connect per Office process: the count of live instances that decides the release
+			// starts afresh.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			typeof(Connect).GetField("mintRefCtr", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+
+			Connect objConnect = Load(mobjXL);
+			Assert.True(LicenseManager.Used);
+			CloseReminder();
+			Button(mobjXL.CommandBars, "SparkMaker4").Execute();
+			Assert.NotNull(OpenForm<SparkEdit>());
+
+			Shutdown(objConnect);
+			Assert.Null(OpenForm<SparkEdit>());
+			Assert.False(LicenseManager.Used);
+		}
+
+		[Fact]
+		public void SparkMaker3OpensTheDialogWithTheSelectedNumbers()
+		{
+			Registry.Users.CreateSubKey(cShow3x);
+			mobjXL.get_Range("A1:A3").Select();
+			Connect objConnect = Load(mobjXL);
+			try
+			{
+				CloseReminder();
+				Button(mobjXL.CommandBars, "SparkMaker3").Execute();
+				Assert.Equal("1.5\r\n2", OpenForm<SparkLines.SparkMaker>().BarText);
+			}
+			finally
+			{
+				Shutdown(objConnect);
+				Registry.Users.DeleteSubKey(cShow3x);
+			}
+			Assert.Null(OpenForm<SparkLines.SparkMaker>());
+		}
+
+		[Fact]
+		public void RightClickCaptionsTheEditButtonWhichOpensTheEditor()
+		{
+			Connect objConnect = Load(mobjXL);
+			try
+			{
+				Office.CommandBarButton objEdit = Button(mobjXL.CommandBars, "Insert Sparkline...");
+				mobjXL.RaiseSheetBeforeRightClick(mobjSheet, mobjXL.get_Range("B1"));
+				Assert.Equal("Edit Sparkline...", objEdit.Caption);
+
+				CloseReminder();
+				objEdit.Execute();
+				Assert.NotNull(OpenForm<SparkEdit>());
+
+				mobjXL.RaiseSheetBeforeRightClick(mobjSheet, mobjXL.get_Range("C5"));
+				Assert.Equal("Insert Sparkline...", objEdit.Caption);
+			}
+			finally
+			{
+				Shutdown(objConnect);
+			}
+		}
+
+		[Fact]
+		public void DoubleClickOnASparklineOpensTheEditorInsteadOfInCellEdit()
+		{
+			Connect objConnect = Load(mobjXL);
+			try
+			{
+				Assert.False(mobjXL.RaiseSheetBeforeDoubleClick(mobjSheet, mobjXL.get_Range("C5")));
+
+				CloseReminder();
+				Assert.True(mobjXL.RaiseSheetBeforeDoubleClick(mobjSheet, mobjXL.get_Range("B1")));
+				Assert.NotNull(OpenForm<SparkEdit>());
+				Assert.Contains("{ESC}", mobjXL.SentKeys);
+			}
+			finally
+			{
+				Shutdown(objConnect);
+			}
+		}
+
+		[Fact]
+		public void WordWithoutAProLicenceGetsDisabledButtonsAndNoContextMenu()
+		{
+			Word.Application objWord = new Word.Application();
+			Connect objConnect = Load(objWord);
+			try
+			{
+				Assert.False(Button(objWord.CommandBars, "SparkMaker4").Enabled);
+				Assert.Null(Button(objWord.CommandBars, "Insert Sparkline..."));
+			}
+			finally
+			{
+				Shutdown(objConnect);
+			}
+			Assert.False(OfficeHost.ButtonLoaded);
+		}
+	}
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using SparkEditor;
+using SparkLines;
+using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
+using InsertTypeEnum = SparkEditor.InsertTypeEnum;
+
+namespace SparkMaker.Tests
+{
+	/// <summary>
+	/// The formula editor as OfficeHost.InitFormulaEditor opens it: new SparkEdit(app, range) on a
+	/// stand-in sheet, then shown. The licence server stand-in refuses, so all of this runs as
+	/// SparkMaker Free.
+	/// </summary>
+	public class EditorTests
+	{
+		Excel.Application mobjXL = new Excel.Application();
+
+		public EditorTests()
+		{
+			License.Request();
+			double[] dValues = { 3, -1, 1234.5, 7, 2000.25 };
+			for (int i = 0; i < dValues.Length; i++)
+				mobjXL.get_Range("A" + (i + 1)).Value2 = dValues[i];
+		}
+
+		static T Get<T>(object obj, string strName)
+		{
+			return (T)obj.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+		}
+
+		SparkEdit OpenEditor(string strFormula)
+		{
+			Excel.Range objCell = mobjXL.get_Range("C1");
+			if (strFormula != null)
+				objCell.FormulaLocal = strFormula;
+			SparkEdit objEditor = new SparkEdit(mobjXL, objCell);
+			objEditor.Show();
+			return objEditor;
+		}
+
+		/// <summary>Acts on the first dialog of type T once its modal loop shows it.</summary>
+		static void WhenShown<T>(Action<T> objAct) where T : Form
+		{
+			Timer objTimer = new Timer();
+			objTimer.Interval = 50;
+			objTimer.Tick += delegate
+			{
+				foreach (Form objForm in Application.OpenForms)
+				{
+					if (objForm is T && objForm.Visible)
+					{
+						objTimer.Stop();
+						objAct((T)objForm);
+						return;
+					}
+				}
+			};
+			objTimer.Start();
+		}
+
+		[Fact]
+		public void SparklineFormulaIsParsedAndWrittenBackUnchanged()
+		{
+			using (SparkEdit objEditor = OpenEditor("=Sparkline(A1:A5)"))
+			{
+				ctlAddress objAddress = Get<ctlAddress>(objEditor, "mctlAddress");
+				Assert.Equal("A1:A5", objAddress.Source.Values);
+				Assert.Equal("C1", objAddress.Formula.Values);
+				Assert.Equal(SparkTypeEnum.Line, objEditor.SparkType);
+				Assert.Equal(InsertTypeEnum.FormulaMono, objEditor.InsertType);
+
+				Get<Button>(objEditor, "btnOK").PerformClick();
+			}
+			Assert.Equal("=Sparkline(A1:A5)", mobjXL.get_Range("C1").FormulaLocal);
+		}
+
+		[Fact]
+		public void ChosenSparkTypeIsWrittenAsNewFormulaOnOK()
+		{
+			using (SparkEdit objEditor = OpenEditor("=SparkMaker.Connect.Sparkline(A1:A5)"))
+			{
+				Get<ToolStripMenuItem>(objEditor, "mnuBarsNarrow").PerformClick();
+				Assert.Equal(SparkTypeEnum.BarNarrow, objEditor.SparkType);
+
+				Get<Button>(objEditor, "btnOK").PerformClick();
+			}
+			Assert.Equal("=SparkbarsNarrow(A1:A5)", mobjXL.get_Range("C1").FormulaLocal);
+		}
+
+		[Fact]
+		public void UnlicensedEditorOffersNoColouredFormulaAndShowsResourceTexts()
+		{
+			Assert.Equal(Product.FREE, License.Product);
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				ToolStripComboBox cboGenerateAs = Get<ToolStripComboBox>(objEditor, "cboGenerateAs");
+				Assert.Equal(new object[] { "Font", "Image", "Formula" }, cboGenerateAs.Items.Cast<object>());
+				Assert.Equal("SparkMaker Free", objEditor.Text);
+
+				// tips given by resource key (ctlAddress) and by resource id (ctlScaling)
+				ctlRange objSource = Get<ctlAddress>(objEditor, "mctlAddress").Source;
+				string strTip = objSource.HasFocus
+					? "Values the spark shows.\r\nSelect cells in Excel, or type a range, a name or numbers separated by spaces."
+					: "Source: the values the spark shows";
+				Assert.Equal(strTip, Get<ToolTip>(objSource, "mobjTip").GetToolTip(objSource.TxtBox));
+				ctlRange objMax = Get<ctlBarsLines>(objEditor, "mctlBarsLines").Scaling.RangeMax;
+				Assert.Equal("Maximum of the scale", Get<ToolTip>(objMax, "mobjTip").GetToolTip(objMax.TxtBox));
+			}
+		}
+
+		[Theory]
+		[InlineData("$C$1", "C1", true)]
+		[InlineData("Sheet2!$A$1:$A$5", "Sheet2!A1:A5", true)]
+		[InlineData("C1", "c1", false)]
+		[InlineData("C1", "C2", false)]
+		public void AddressesEqualWithOrWithoutDollars(string strAdd1, string strAdd2, bool bEqual)
+		{
+			Assert.Equal(bEqual, Formula.AddressEquals(strAdd1, strAdd2));
+		}
+
+		[Theory]
+		[InlineData("=Sparkline(A1:A5)", true)]
+		[InlineData("=SparkMaker.Connect.SparkbarsColored(A1:A5,B1,3)", true)]
+		[InlineData("=SparkbarsHor(0,10,A1,20)", true)]
+		[InlineData("=SUM(A1:A5)", false)]
+		[InlineData("Sparkline(A1:A5)", false)]
+		[InlineData("=sparkline(A1:A5)", false)]
+		[InlineData(null, false)]
+		public void OnlySparkFunctionsAreFormulas(string strFormula, bool bIsFormula)
+		{
+			Assert.Equal(bIsFormula, Formula.IsFormula(strFormula));
+		}
+
+		[Fact]
+		public void ColourPickerReturnsTheWorkbookPaletteColourChosen()
+		{
+			// palette entry 10 changed in the workbook (BGR, as Excel keeps it)
+			mobjXL.ActiveWorkbook.set_Colors(10, 0x123456);
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				objEditor.InsertType = InsertTypeEnum.Font;
+				Get<ctlAddress>(objEditor, "mctlAddress").Source.Values = "A1:A5";
+				ctlButton btnLast = Get<ctlBarsLines>(objEditor, "mctlBarsLines").Values.ButtonColLast;
+				WhenShown<frmColPicker>(delegate(frmColPicker objPicker)
+				{
+					foreach (Control objCtl in objPicker.Controls)
+						if (10.Equals(objCtl.Tag))
+							((Button)objCtl).PerformClick();
+				});
+				btnLast.Button.PerformClick();
+
+				Assert.Equal(10, btnLast.ColIndex);
+				Assert.Equal(Color.FromArgb(0x56, 0x34, 0x12).ToArgb(), btnLast.Color.ToArgb());
+			}
+		}
+
+		[Fact]
+		public void NumberFormatChosenInDialogReachesTheSpark()
+		{
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				objEditor.InsertType = InsertTypeEnum.Font;
+				Get<ctlAddress>(objEditor, "mctlAddress").Source.Values = "A1:A5";
+				ctlValues objValues = Get<ctlBarsLines>(objEditor, "mctlBarsLines").Values;
+
+				WhenShown<frmNumFormat>(delegate(frmNumFormat objDlg)
+				{
+					((NumericUpDown)objDlg.Controls["nudDecimals"]).Value = 2;
+					((CheckBox)objDlg.Controls["chkGroupSep"]).Checked = false;
+					((CheckBox)objDlg.Controls["chkSourceCellFormat"]).Checked = false;
+					((Button)objDlg.Controls["btnOK"]).PerformClick();
+				});
+				objValues.GetType().GetMethod("lnkValues_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(objValues, new object[] { null, null });
+
+				string strSep = CultureInfo.InstalledUICulture.NumberFormat.CurrencyDecimalSeparator;
+				Assert.Equal(" 2000" + strSep + "25", Get<Spark>(objEditor, "mobjSpark").LastValString);
+			}
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System.Windows.Forms;
+using SparkLines;
+using Xunit;
+
+namespace SparkMaker.Tests
+{
+	// 004's own parts: the spark text and fonts, the trend's F test, the dialog's strings.
+	public class SparkLinesTests
+	{
+		static Spark MakeSpark(SparkTypeEnum type, bool bTrend, params double[] dValues)
+		{
+			// as Connect.OnConnection; the refused licence leaves FREE, under which values encode
+			License.Request();
+			Spark objSpark = new Spark();
+			objSpark.SparkType = type;
+			objSpark.ShowTrend = bTrend;
+			objSpark.InValues = dValues;
+			return objSpark;
+		}
+
+		[Fact]
+		public void BarAndLineSparksGiveTheirCodesInTheirFonts()
+		{
+			// 1 2 4 from zero: bars at 50, 100, 200 of 200; a line through 12, 24, 49 of 49 keeps
+			// only its two segments (no point shown)
+			Spark objBar = MakeSpark(SparkTypeEnum.Bar, false, 1, 2, 4);
+			Assert.Equal("\ue033\ue065\ue0c9", objBar.SparkAsString);
+			Assert.Equal("Pelmerel SparkFonts 5 Bars", objBar.GetFont(0, 19).Name);
+
+			Spark objLine = MakeSpark(SparkTypeEnum.Line, false, 1, 2, 4);
+			Assert.Equal("\ue318\ue631", objLine.SparkAsString);
+			Assert.Equal("Pelmerel SparkFonts 5 Lines", objLine.GetFont(0, 19).Name);
+		}
+
+		[Fact]
+		public void TrendArrowOnlyWhenFTestIsSignificant()
+		{
+			// F = 169 over F(1,3) = 10.13: an arrow of 44 degrees, char 68 - 9
+			Spark objSpark = MakeSpark(SparkTypeEnum.Line, true, 1, 2, 4, 5, 6);
+			Assert.False(objSpark.NoTrend);
+			Assert.Equal(" ;", objSpark.Trend);
+			Assert.Equal("Pelmerel SparkFonts 4 - Misc", objSpark.TrendFont.Name);
+
+			// F = 9 is below F(1,3) = 10.13 (though above F(1,4) and the large-n 3.84)
+			objSpark = MakeSpark(SparkTypeEnum.Bar, true, 1, 2, 4, 5, 4);
+			Assert.True(objSpark.NoTrend);
+			Assert.Equal(" n.s.", objSpark.Trend);
+
+			// two points leave no degree of freedom: undecidable
+			objSpark = MakeSpark(SparkTypeEnum.Line, true, 1, 9);
+			Assert.True(objSpark.NoTrend);
+		}
+
+		static void AssertNoResPlaceholder(Control objParent)
+		{
+			foreach (Control objCtl in objParent.Controls)
+			{
+				Assert.DoesNotContain("Res ", objCtl.Text);
+				ComboBox objCbo = objCtl as ComboBox;
+				if (objCbo != null)
+					foreach (object obj in objCbo.Items) Assert.DoesNotContain("Res ", obj.ToString());
+				AssertNoResPlaceholder(objCtl);
+			}
+		}
+
+		static void AssertNoResPlaceholder(Menu.MenuItemCollection objItems)
+		{
+			foreach (MenuItem objItem in objItems)
+			{
+				Assert.DoesNotContain("Res ", objItem.Text);
+				AssertNoResPlaceholder(objItem.MenuItems);
+			}
+		}
+
+		[Fact]
+		public void DialogOpensWithEnglishLabels()
+		{
+			// as OfficeHost.InitSparkMaker opens it for Excel
+			using (SparkLines.SparkMaker objDlg = new SparkLines.SparkMaker())
+			{
+				objDlg.WhichHost = WhichHostEnum.Excel;
+				objDlg.Show();
+				Assert.Equal("Insert", objDlg.Controls.Find("btnInsert", true)[0].Text);
+				Assert.DoesNotContain("Res ", objDlg.Text);
+				AssertNoResPlaceholder(objDlg);
+				AssertNoResPlaceholder(objDlg.Menu.MenuItems);
+			}
+		}
+	}
+}
