@@ -62,10 +62,7 @@ namespace SparkLines
 				mdScaleDownFactor = 1.0;
 
 				// The same plain format a new Spark starts with: no currency symbol, no decimals.
-				mobjNumberFormat = (NumberFormatInfo)CultureInfo.InstalledUICulture.NumberFormat.Clone();
-				mobjNumberFormat.CurrencySymbol = "";
-				mobjNumberFormat.CurrencyDecimalDigits = 0;
-				mobjNumberFormat.CurrencyPositivePattern = mobjNumberFormat.CurrencyNegativePattern = 1;
+				mobjNumberFormat = SparkEditor.frmNumFormat.DefaultNumFormat;
 			}
 			catch (Exception ex)
 			{

@@ -89,40 +89,10 @@ namespace SparkMaker
             {
                 if (this.Show3xButton())
                 {
-                    // The temporary bar stays until the host closes, so a reload of the Add-In
-                    // finds it and its button again instead of adding a second one.
-                    try
-                    {
-                        this.mobjCmdBar = this.Bars["SparkMaker"];
-                    }
-                    catch
-                    {
-                        this.mobjCmdBar = this.Bars.Add(
-                            "SparkMaker", Office.MsoBarPosition.msoBarTop, false, true);
-                    }
-
-                    mobjCmdBtn = (Office.CommandBarButton)this.mobjCmdBar.FindControl(
-                        Office.MsoControlType.msoControlButton,
-                        System.Reflection.Missing.Value,
-                        this.mstrBtnToolTip,
-                        System.Reflection.Missing.Value,
-                        System.Reflection.Missing.Value);
-
-                    if (mobjCmdBtn == null)
-                        mobjCmdBtn = this.AddBarButton(
-                            this.mobjCmdBar, 0, this.mstrBtnToolTip,
-                            new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click));
-                    else
-                        mobjCmdBtn.Click += new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click);
-
-                    mobjCmdBtn.Caption = "SparkMaker3";
-                    mobjCmdBtn.Style = Office.MsoButtonStyle.msoButtonIconAndCaption;
-                    // Word and PowerPoint need a SparkMaker Pro licence; the state is taken at load.
-                    mobjCmdBtn.Enabled = this.LicenseCheck();
-
-                    // No picture (null) leaves the button with its caption only.
-                    stdole.IPictureDisp objPicture = Resources.GetIPictureDisp("SparkMaker3");
-                    if (objPicture != null) mobjCmdBtn.Picture = objPicture;
+                    this.mobjCmdBar = this.FindOrAddBar("SparkMaker");
+                    mobjCmdBtn = this.FindOrAddButton(this.mobjCmdBar,
+                        new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click));
+                    this.SetUpButton(mobjCmdBtn, "SparkMaker3");
 
                     this.mobjCmdBar.Visible = true;
                 }
@@ -144,19 +114,8 @@ namespace SparkMaker
                 {
                     Office.CommandBar   objCellBar = this.Bars["Cell"];
 
-                    mobjEditBtn = (Office.CommandBarButton)objCellBar.FindControl(
-                        Office.MsoControlType.msoControlButton,
-                        System.Reflection.Missing.Value,
-                        this.mstrBtnToolTip,
-                        System.Reflection.Missing.Value,
-                        System.Reflection.Missing.Value);
-
-                    if (mobjEditBtn == null)
-                        mobjEditBtn = this.AddBarButton(
-                            objCellBar, 0, this.mstrBtnToolTip,
-                            new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click));
-                    else
-                        mobjEditBtn.Click += new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click);
+                    mobjEditBtn = this.FindOrAddButton(objCellBar,
+                        new Office._CommandBarButtonEvents_ClickEventHandler(mobjBtnCmd_Click));
 
                     // The caption is set again on every right-click (SheetBeforeRightClick).
                     mobjEditBtn.Caption = Resources.GetString(101);
@@ -176,40 +135,83 @@ namespace SparkMaker
         {
             try
             {
-                try
-                {
-                    mobjCmdBarSM4 = this.Bars["SparkMaker4"];
-                }
-                catch
-                {
-                    mobjCmdBarSM4 = this.Bars.Add(
-                        "SparkMaker4", Office.MsoBarPosition.msoBarTop, false, true);
-                }
+                mobjCmdBarSM4 = this.FindOrAddBar("SparkMaker4");
+                mobjCmdBtnSM4 = this.FindOrAddButton(mobjCmdBarSM4,
+                    new Office._CommandBarButtonEvents_ClickEventHandler(mobjCmdBtnSM4_Click));
+                this.SetUpButton(mobjCmdBtnSM4, "SparkMaker4");
 
-                mobjCmdBtnSM4 = (Office.CommandBarButton)mobjCmdBarSM4.FindControl(
+                // The bar shows as it was left at the last shutdown (HideMenus).
+                mobjCmdBarSM4.Visible = this.ToolBarVisible();
+            }
+            catch (Exception ex)
+            {
+                Tracing.TraceException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The temporary bar stays until the host closes, so a reload of the Add-In finds it
+        /// again instead of adding a second one.
+        /// </summary>
+        private Office.CommandBar  FindOrAddBar(string strName)
+        {
+            Office.CommandBar objBar = null;
+            try
+            {
+                objBar = this.Bars[strName];
+            }
+            catch
+            {
+                objBar = this.Bars.Add(strName, Office.MsoBarPosition.msoBarTop, false, true);
+            }
+            return objBar;
+        }
+
+        /// <summary>
+        /// Find the Add-In's button on the bar (by its tag, the tooltip) or add it, and attach
+        /// the click handler.
+        /// </summary>
+        private Office.CommandBarButton  FindOrAddButton(
+            Office.CommandBar objBar,
+            Office._CommandBarButtonEvents_ClickEventHandler objClickHandler)
+        {
+            Office.CommandBarButton objBtn = null;
+            try
+            {
+                objBtn = (Office.CommandBarButton)objBar.FindControl(
                     Office.MsoControlType.msoControlButton,
                     System.Reflection.Missing.Value,
                     this.mstrBtnToolTip,
                     System.Reflection.Missing.Value,
                     System.Reflection.Missing.Value);
 
-                if (mobjCmdBtnSM4 == null)
-                    mobjCmdBtnSM4 = this.AddBarButton(
-                        mobjCmdBarSM4, 0, this.mstrBtnToolTip,
-                        new Office._CommandBarButtonEvents_ClickEventHandler(mobjCmdBtnSM4_Click));
+                if (objBtn == null)
+                    objBtn = this.AddBarButton(objBar, 0, this.mstrBtnToolTip, objClickHandler);
                 else
-                    mobjCmdBtnSM4.Click += new Office._CommandBarButtonEvents_ClickEventHandler(mobjCmdBtnSM4_Click);
+                    objBtn.Click += objClickHandler;
+            }
+            catch (Exception ex)
+            {
+                Tracing.TraceException(ex);
+            }
+            return objBtn;
+        }
 
-                mobjCmdBtnSM4.Caption = "SparkMaker4";
-                mobjCmdBtnSM4.Style = Office.MsoButtonStyle.msoButtonIconAndCaption;
+        /// <summary>
+        /// Caption, style, licence state and picture of a toolbar button
+        /// </summary>
+        private void  SetUpButton(Office.CommandBarButton objBtn, string strCaption)
+        {
+            try
+            {
+                objBtn.Caption = strCaption;
+                objBtn.Style = Office.MsoButtonStyle.msoButtonIconAndCaption;
                 // Word and PowerPoint need a SparkMaker Pro licence; the state is taken at load.
-                mobjCmdBtnSM4.Enabled = this.LicenseCheck();
+                objBtn.Enabled = this.LicenseCheck();
 
-                stdole.IPictureDisp objPicture = Resources.GetIPictureDisp("SparkMaker4");
-                if (objPicture != null) mobjCmdBtnSM4.Picture = objPicture;
-
-                // The bar shows as it was left at the last shutdown (HideMenus).
-                mobjCmdBarSM4.Visible = this.ToolBarVisible();
+                // No picture (null) leaves the button with its caption only.
+                stdole.IPictureDisp objPicture = Resources.GetIPictureDisp(strCaption);
+                if (objPicture != null) objBtn.Picture = objPicture;
             }
             catch (Exception ex)
             {
