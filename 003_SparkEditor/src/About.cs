@@ -232,10 +232,10 @@ namespace SparkEditor
                 picTop.Image = Resources.GetImage("About");
 
                 string strPath = Assembly.GetExecutingAssembly().Location;
-                // Keeps everything up to and including the last backslash, so Path.Combine can
-                // append the RTF name. With no backslash, position is 0 and the file name is used
-                // as given.
-                int position = strPath.LastIndexOf("\\") + 1;
+                // Keeps everything up to and including the last directory separator, so
+                // Path.Combine can append the RTF name. With none, position is 0 and the file name
+                // is used as given.
+                int position = strPath.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                 strPath = strPath.Substring(0, position);
 
 

@@ -150,7 +150,7 @@ namespace SparkEditor
 			for (int i = 0; i < names.Length; ++i) {
 				try {
 					string dir = System.Reflection.Assembly.GetExecutingAssembly().Location;
-					dir = dir.Substring(0, dir.LastIndexOf("\\") + 1);
+					dir = dir.Substring(0, dir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					// "en" is always treated as installed; the other cultures count only if a
 					// subfolder with their name exists beside the executable.
 					if (names[i] == "en" || System.IO.Directory.Exists(Path.Combine(dir, names[i])))

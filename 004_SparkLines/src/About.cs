@@ -222,9 +222,9 @@ namespace SparkLines
                 picTop.Image = Resources.GetImage("About");
 
                 String rtfPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                // Keeps the folder up to and including the last backslash, so "...\Addin.dll"
-                // becomes "...\Pelmerel.rtf".
-                int i = rtfPath.LastIndexOf("\\") + 1;
+                // Keeps the folder up to and including the last directory separator, so
+                // "...\Addin.dll" becomes "...\Pelmerel.rtf".
+                int i = rtfPath.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                 rtfPath = rtfPath.Substring(0, i) + "Pelmerel.rtf";
                 rtbReadMe.LoadFile(rtfPath);
 

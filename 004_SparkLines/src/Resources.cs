@@ -102,7 +102,7 @@ namespace SparkLines
 			for (int i = 0; i < names.Length; ++i) {
 				try {
 					string dir = Assembly.GetExecutingAssembly().Location;
-					dir = dir.Substring(0, dir.LastIndexOf("\\") + 1);
+					dir = dir.Substring(0, dir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					// "en" is always treated as installed; the other cultures count only if a
 					// subfolder with their name exists beside the assembly.
 					if (names[i] == "en" || Directory.Exists(Path.Combine(dir, names[i])))

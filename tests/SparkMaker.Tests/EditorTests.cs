@@ -44,8 +44,9 @@ namespace SparkMaker.Tests
 			return objEditor;
 		}
 
-		/// <summary>Acts on the first dialog of type T once its modal loop shows it.</summary>
-		static void WhenShown<T>(Action<T> objAct) where T : Form
+		/// <summary>Acts on the first dialog of type T (or of the type named) once its modal loop
+		/// shows it.</summary>
+		static void WhenShown<T>(Action<T> objAct, string strTypeName = null) where T : Form
 		{
 			Timer objTimer = new Timer();
 			objTimer.Interval = 50;
@@ -53,7 +54,7 @@ namespace SparkMaker.Tests
 			{
 				foreach (Form objForm in Application.OpenForms)
 				{
-					if (objForm is T && objForm.Visible)
+					if (objForm is T && objForm.Visible && (strTypeName == null || objForm.GetType().Name == strTypeName))
 					{
 						objTimer.Stop();
 						objAct((T)objForm);
@@ -111,6 +112,51 @@ namespace SparkMaker.Tests
 				Assert.Equal(strTip, Get<ToolTip>(objSource, "mobjTip").GetToolTip(objSource.TxtBox));
 				ctlRange objMax = Get<ctlBarsLines>(objEditor, "mctlBarsLines").Scaling.RangeMax;
 				Assert.Equal("Maximum of the scale", Get<ToolTip>(objMax, "mobjTip").GetToolTip(objMax.TxtBox));
+			}
+		}
+
+		[Fact]
+		public void F11TogglesTheEditorAndItsAboutTextBetweenGermanAndEnglish()
+		{
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				// F11 in the Source box, as its KeyDown handler receives it
+				ctlRange objSource = Get<ctlAddress>(objEditor, "mctlAddress").Source;
+				MethodInfo objKeyDown = typeof(ctlRange).GetMethod("txtAddress_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+				Action F11 = () => objKeyDown.Invoke(objSource, new object[] { objSource.TxtBox, new KeyEventArgs(Keys.F11) });
+				Func<string> AboutText = () =>
+				{
+					string strText = null;
+					WhenShown<Form>(delegate(Form objAbout)
+					{
+						strText = objAbout.Controls["rtbReadMe"].Text;
+						objAbout.Close();
+					}, "About");
+					Get<ToolStripMenuItem>(objEditor, "aboutToolStripMenuItem").PerformClick();
+					return strText;
+				};
+
+				// Office's current folder is the user's documents: the German folder and the texts
+				// are found beside SparkMaker.dll
+				string strDir = Environment.CurrentDirectory;
+				Environment.CurrentDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+				F11();
+				try
+				{
+					Assert.Equal("Quelle:", objSource.Label);
+					Assert.Equal("Abbrechen", Get<Button>(objEditor, "btnCancel").Text);
+					Assert.Contains("SparkMaker erstellt Sparklines", AboutText());
+
+					F11();
+					Assert.Equal("Source:", objSource.Label);
+					Assert.Equal("Cancel", Get<Button>(objEditor, "btnCancel").Text);
+					Assert.Contains("SparkMaker makes sparklines", AboutText());
+				}
+				finally
+				{
+					if (objSource.Label != "Source:") F11();
+					Environment.CurrentDirectory = strDir;
+				}
 			}
 		}
 

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using System.Windows.Forms;
 using SparkLines;
 using Xunit;
@@ -84,6 +86,39 @@ namespace SparkMaker.Tests
 				Assert.DoesNotContain("Res ", objDlg.Text);
 				AssertNoResPlaceholder(objDlg);
 				AssertNoResPlaceholder(objDlg.Menu.MenuItems);
+			}
+		}
+
+		[Fact]
+		public void GermanMenuItemSwitchesTheDialogToGermanAndEnglishBack()
+		{
+			using (SparkLines.SparkMaker objDlg = new SparkLines.SparkMaker())
+			{
+				objDlg.WhichHost = WhichHostEnum.Excel;
+				objDlg.Show();
+				Control lblSparkType = objDlg.Controls.Find("lblSparkType", true)[0];
+				MenuItem mnuSettings = objDlg.Menu.MenuItems[0];
+				Func<string, MenuItem> Menu = strName => (MenuItem)typeof(SparkLines.SparkMaker)
+					.GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objDlg);
+
+				// Office's current folder is the user's documents: the German folder is found beside
+				// SparkMaker.dll
+				string strDir = Environment.CurrentDirectory;
+				Environment.CurrentDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+				Menu("mnuLngDE").PerformClick();
+				try
+				{
+					Assert.Equal("Sparkline-Typ:", lblSparkType.Text);
+					Assert.Equal("Einstellungen", mnuSettings.Text);
+					Assert.True(Menu("mnuLngDE").Checked);
+				}
+				finally
+				{
+					Menu("mnuLngEN").PerformClick();
+					Environment.CurrentDirectory = strDir;
+				}
+				Assert.Equal("Sparkline type:", lblSparkType.Text);
+				Assert.Equal("Settings", mnuSettings.Text);
 			}
 		}
 	}

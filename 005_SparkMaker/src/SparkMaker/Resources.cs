@@ -152,7 +152,7 @@ namespace SparkMaker
                 try
                 {
                     string assemblyPath = Assembly.GetExecutingAssembly().Location;
-                    assemblyPath = assemblyPath.Substring(0, assemblyPath.LastIndexOf("\\") + 1);
+                    assemblyPath = assemblyPath.Substring(0, assemblyPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     // English is always listed because it needs no satellite folder; the other
                     // languages count only when a subfolder with their name exists beside the
                     // assembly.
