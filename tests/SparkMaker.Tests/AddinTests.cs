@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Pelmerel.Licensing;
@@ -218,6 +219,61 @@ namespace SparkMaker.Tests
 				Shutdown(objConnect);
 			}
 			Assert.False(OfficeHost.ButtonLoaded);
+		}
+
+		/// <summary>The first key of the path that is missing, which creating the path makes; null if none.</summary>
+		static string FirstMissingKey(RegistryKey objRoot, string strPath)
+		{
+			string strKey = null;
+			foreach (string strPart in strPath.Split('\\'))
+			{
+				strKey = strKey == null ? strPart : strKey + "\\" + strPart;
+				if (objRoot.OpenSubKey(strKey) == null) return strKey;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void RegisterClassAddsItsOpenEntryOnceAndTheComKeys()
+		{
+			const string cOptions = @"Software\Microsoft\Office\14.0\Excel\Options";
+			string strClsid = @"CLSID\{" + typeof(Connect).GUID.ToString().ToUpper() + "}";
+			// the ComRegisterFunction, as RegistrationServices finds and calls it
+			MethodInfo objRegister = typeof(Connect).GetMethods(BindingFlags.Public | BindingFlags.Static)
+				.Single(objM => objM.IsDefined(typeof(ComRegisterFunctionAttribute), false));
+
+			// what the test makes is deleted afterwards; an Options key already there gets its values back
+			string[] strNew = { FirstMissingKey(Registry.CurrentUser, cOptions),
+				FirstMissingKey(Registry.ClassesRoot, strClsid), FirstMissingKey(Registry.ClassesRoot, "SparkMaker.Connect") };
+			RegistryKey objOptions = Registry.CurrentUser.CreateSubKey(cOptions);
+			string[] strKept = objOptions.GetValueNames();
+			object[] objKept = strKept.Select(strName => objOptions.GetValue(strName)).ToArray();
+			try
+			{
+				foreach (string strName in strKept) objOptions.DeleteValue(strName);
+				objOptions.SetValue("OPEN", "/R \"other.xll\"");
+
+				objRegister.Invoke(null, new object[] { typeof(Connect) });
+				objRegister.Invoke(null, new object[] { typeof(Connect) });
+
+				Assert.Equal(new[] { "OPEN", "OPEN1" }, objOptions.GetValueNames().OrderBy(strName => strName));
+				Assert.Equal("/R \"other.xll\"", objOptions.GetValue("OPEN"));
+				Assert.Equal("/A \"SparkMaker.Connect\"", objOptions.GetValue("OPEN1"));
+				Assert.Equal("Pelmerel SparkMaker Functions", Registry.ClassesRoot.OpenSubKey("SparkMaker.Connect").GetValue(""));
+				Assert.EndsWith("mscoree.dll", (string)Registry.ClassesRoot.OpenSubKey(strClsid + @"\InprocServer32").GetValue(""));
+			}
+			finally
+			{
+				if (strNew[0] != null)
+					Registry.CurrentUser.DeleteSubKeyTree(strNew[0], false);
+				else
+				{
+					foreach (string strName in objOptions.GetValueNames()) objOptions.DeleteValue(strName);
+					for (int i = 0; i < strKept.Length; i++) objOptions.SetValue(strKept[i], objKept[i]);
+				}
+				foreach (string strKey in strNew.Skip(1))
+					if (strKey != null) Registry.ClassesRoot.DeleteSubKeyTree(strKey, false);
+			}
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,6 +11,7 @@ using SparkLines;
 using Xunit;
 using Excel = Microsoft.Office.Interop.Excel;
 using InsertTypeEnum = SparkEditor.InsertTypeEnum;
+using LicenseManager = Pelmerel.Licensing.LicenseManager;
 
 namespace SparkMaker.Tests
 {
@@ -227,6 +230,69 @@ namespace SparkMaker.Tests
 
 				string strSep = CultureInfo.InstalledUICulture.NumberFormat.CurrencyDecimalSeparator;
 				Assert.Equal(" 2000" + strSep + "25", Get<Spark>(objEditor, "mobjSpark").LastValString);
+			}
+		}
+
+		[Fact]
+		public void ImageIsPastedAtTheTargetCell()
+		{
+			// opened on the active cell, as SparkMaker4 opens it; Image is offered at FREE
+			mobjXL.get_Range("C1").Select();
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				objEditor.InsertType = InsertTypeEnum.Image;
+				Get<ctlAddress>(objEditor, "mctlAddress").Source.Values = "A1:A5";
+				Assert.Equal("C1", Get<ctlAddress>(objEditor, "mctlAddress").Target.Values);
+				Image objSpark = Get<ctlPreview>(objEditor, "mctlPreview").PicBox.Image;
+				Size objSize = objSpark.Size;
+
+				Get<Button>(objEditor, "btnOK").PerformClick();
+
+				Excel.Picture objPic = Assert.Single(((Excel.Worksheet)mobjXL.ActiveSheet).Pictures);
+				Assert.Equal("$C$1", objPic.TopLeftCell.get_Address());
+				Assert.True(objSize.Width > 0 && objSize.Height > 0);
+				Assert.Equal(objSize, new Size(objPic.Width, objPic.Height));
+				Assert.Null(mobjXL.get_Range("C1").Value2);
+			}
+		}
+
+		[Fact]
+		public void SavedLicenceKeyGoesToTheLicenceFileAndIsRequestedAgain()
+		{
+			using (LicenseDlg objDlg = new LicenseDlg())
+			{
+				objDlg.Show();
+				// lservrc in SparkMaker.dll's folder, joined with '\' as on Windows (MONO_IOMAP maps it)
+				string strFile = (string)typeof(LicenseDlg).GetMethod("LicenseFileName", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objDlg, null);
+				string strDir = Path.GetDirectoryName(typeof(Connect).Assembly.Location);
+				Assert.Equal(Path.Combine(strDir, "lservrc"), strFile.Replace('\\', Path.DirectorySeparatorChar));
+
+				// files already there are put back afterwards
+				string[] strFiles = { strFile, strFile + ".old" };
+				byte[][] objKept = strFiles.Select(strF => File.Exists(strF) ? File.ReadAllBytes(strF) : null).ToArray();
+				// the licence's row, replaced when the licence is requested again
+				DataRow objRow = LicenseManager.Features.Feature.Select("Name='BC-SPM'")[0];
+				try
+				{
+					File.WriteAllText(strFile, "OLD-KEY");
+					Get<TextBox>(objDlg, "txtLicense").Text = "NEW-KEY";
+					typeof(LicenseDlg).GetMethod("lnkSaveLic_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(objDlg, new object[] { null, null });
+
+					Assert.Equal("NEW-KEY", File.ReadAllText(strFile));
+					Assert.Equal("OLD-KEY", File.ReadAllText(strFile + ".old"));
+					Assert.Equal(DataRowState.Detached, objRow.RowState);
+					Assert.True(LicenseManager.Used);
+					Assert.Equal(License.Status(), Get<TextBox>(objDlg, "txtStatus").Text);
+					Assert.Contains("No licence for feature", License.Status());
+					Assert.Equal(Product.FREE, License.Product);
+				}
+				finally
+				{
+					for (int i = 0; i < strFiles.Length; i++)
+						if (objKept[i] == null) File.Delete(strFiles[i]);
+						else File.WriteAllBytes(strFiles[i], objKept[i]);
+				}
 			}
 		}
 	}

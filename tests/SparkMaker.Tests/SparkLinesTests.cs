@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using SparkLines;
 using Xunit;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace SparkMaker.Tests
 {
@@ -119,6 +121,42 @@ namespace SparkMaker.Tests
 				}
 				Assert.Equal("Sparkline type:", lblSparkType.Text);
 				Assert.Equal("Settings", mnuSettings.Text);
+			}
+		}
+
+		[Fact]
+		public void ImageInsertPastesThePreviewPictureAtTheActiveCell()
+		{
+			License.Request();
+			Excel.Application objXL = new Excel.Application();
+			Excel.Worksheet objSheet = (Excel.Worksheet)objXL.ActiveSheet;
+			objXL.get_Range("A1").Value2 = 1.0;
+			objXL.get_Range("A2").Value2 = 2.0;
+			objXL.get_Range("A3").Value2 = 4.0;
+			objXL.get_Range("A1:A3").Select();
+
+			// as OfficeHost.InitSparkMaker and the SparkMaker3 click open it for Excel: its
+			// BeforeInsert hands over the active cell, the selected numbers come one to a line
+			using (SparkLines.SparkMaker objDlg = new SparkLines.SparkMaker())
+			{
+				objDlg.WhichHost = WhichHostEnum.Excel;
+				objDlg.BeforeInsert += delegate { objDlg.XLRange = objXL.ActiveCell; };
+				objDlg.Show();
+				objDlg.XLRange = objXL.ActiveCell;
+				objDlg.BarText = objDlg.LinesText = "1\r\n2\r\n4";
+
+				// the user picks the cell for the spark, Image, then Insert
+				objXL.get_Range("C2").Select();
+				((RadioButton)objDlg.Controls.Find("radAsImage", true)[0]).PerformClick();
+				Image objSpark = ((PictureBox)objDlg.Controls.Find("mpicPreview", true)[0]).Image;
+				((Button)objDlg.Controls.Find("btnInsert", true)[0]).PerformClick();
+
+				Excel.Picture objPic = Assert.Single(objSheet.Pictures);
+				Assert.Equal("$C$2", objPic.TopLeftCell.get_Address());
+				Assert.True(objSpark.Width > 0 && objSpark.Height > 0);
+				Assert.Equal(objSpark.Width, objPic.Width);
+				Assert.Equal(objSpark.Height, objPic.Height);
+				Assert.Null(objXL.get_Range("C2").Value2);
 			}
 		}
 	}
