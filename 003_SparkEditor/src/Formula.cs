@@ -115,8 +115,8 @@ namespace SparkEditor
 
 				// The row digits are optional so partial input like "A" or "Sheet1!$B" is accepted
 				// while typing. The whole string must be the match: at most two column letters and
-				// five row digits.
-				MatchCollection mcoll = Regex.Matches(strAddress,@"([A-Za-z0-9_]+!)?\$?[a-zA-Z]{1,2}\$?(\d{1,5})?");
+				// five row digits. A sheet name may be quoted, as in 'My Sheet'!A1.
+				MatchCollection mcoll = Regex.Matches(strAddress,@"(([A-Za-z0-9_]+|'([^']|'')+')!)?\$?[a-zA-Z]{1,2}\$?(\d{1,5})?");
 				if(mcoll != null && mcoll.Count == 1){
 					if(mcoll[0].Length == strAddress.Length)
 						b = true;
@@ -194,7 +194,7 @@ namespace SparkEditor
 			try{
 				strInt = strInt.Trim();
 				// A lone sign such as "-" is accepted on its own so the user can keep typing.
-				MatchCollection mcoll = Regex.Matches(strInt,@"[+-]|([-+]?[0-9]+)");
+				MatchCollection mcoll = Regex.Matches(strInt,@"([-+]?[0-9]+)|[+-]");
 				if(mcoll != null && mcoll.Count == 1){
 					if(mcoll[0].Length == strInt.Length)
 						b = true;
@@ -244,7 +244,7 @@ namespace SparkEditor
 				// is inserted into the pattern as given, so a regex metacharacter in it would
 				// change what matches.
 				MatchCollection mcoll = Regex.Matches(strFormula,	@"((SparkMaker.Connect.)?Spark[A-Za-z]+)(?<=)|"+ //Method
-																@"([A-Za-z0-9_]+!)?\$?[A-Z]+\$?\d+(:\$?[A-Z]+\$?\d+)?|"+ //Address
+																@"(([A-Za-z0-9_]+|'([^']|'')+')!)?\$?[A-Z]+\$?\d+(:\$?[A-Z]+\$?\d+)?|"+ //Address
 																@"([+-]?[0-9]+)|"+ //Number
 																@"([A-Za-z0-9]+)|" +
 																mstrArgSep +
@@ -286,7 +286,7 @@ namespace SparkEditor
 			try{
 				string strFormula = mstrFormula;
 				MatchCollection mcoll = Regex.Matches(strFormula,	@"((SparkMaker.Connect.)?Spark[A-Za-z]+)(?<=)|"+ //Functions
-																@"([A-Za-z0-9_]+!)?\$?[A-Z]+\$?\d+(:\$?[A-Z]+\$?\d+)?|"+ //Range
+																@"(([A-Za-z0-9_]+|'([^']|'')+')!)?\$?[A-Z]+\$?\d+(:\$?[A-Z]+\$?\d+)?|"+ //Range
 																@"([+-]?[0-9]+)|"+ //Numbers
 																@"([A-Za-z0-9]+)|" +
 																mstrArgSep +

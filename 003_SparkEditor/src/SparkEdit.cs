@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 
 using Microsoft.Win32;
 
@@ -175,7 +176,10 @@ namespace SparkEditor
             {
                 RegistryKey objRegKey = Registry.CurrentUser.OpenSubKey(mstrRootKey);
 
-                Object objValue = objRegKey.GetValue("OutlineTypes");
+                // Before the settings are first written the key is missing, so the value is too.
+                Object objValue = objRegKey != null ? objRegKey.GetValue("OutlineTypes") : null;
+                if (objRegKey != null)
+                    objRegKey.Close();
 
                 // The outline variants stay visible only when the OutlineTypes value is the DWORD
                 // 1. Any other value or type hides them.
@@ -227,6 +231,9 @@ namespace SparkEditor
                 mctlRangeSelect.Width = Width;
 				mctlRangeSelect.Dock = DockStyle.Top;
 				mctlRangeSelect.Visible = false;
+				// The picker takes every kind of input; the field it fills checks its own.
+				mctlRangeSelect.ValidSingleCell = mctlRangeSelect.ValidMultiCell = mctlRangeSelect.ValidName = true;
+				mctlRangeSelect.ValidNumeric = mctlRangeSelect.ValidNumericMulti = true;
 				Controls.Add(mctlRangeSelect);
 
 				mctlHorBars = new ctlHorBars();
@@ -276,7 +283,9 @@ namespace SparkEditor
 
                     Excel.Worksheet objSheet = mobjAppXL.ActiveSheet as Excel.Worksheet;
 
-                    this.mstrSheetName = objSheet.Name;
+                    // A chart sheet is no worksheet and leaves the name unset.
+                    if (objSheet != null)
+                        this.mstrSheetName = objSheet.Name;
 
                     SparkOffice.ExcelResetThreadCulture();
                 }
@@ -2083,9 +2092,13 @@ namespace SparkEditor
                     SparkOffice.ExcelResetThreadCulture();
 
 					// A selection on a sheet other than the one active when the dialog opened gets
-					// a "Sheet!" prefix, so the address still resolves from the original sheet.
+					// a "Sheet!" prefix, so the address still resolves from the original sheet. A
+					// name with characters other than letters, digits and "_" is quoted, as Excel
+					// writes it: 'My Sheet'!A1.
 					if (strSheetName != mstrSheetName)
 					{
+						if (!Regex.IsMatch(strSheetName, @"^[A-Za-z0-9_]+$"))
+							strSheetName = "'" + strSheetName.Replace("'", "''") + "'";
 						strCell = string.Format("{0}!{1}", strSheetName, strCell);
 						strRefCell = string.Format("{0}!{1}", strSheetName, strRefCell);
 					}
@@ -3454,7 +3467,8 @@ namespace SparkEditor
 								mobjSparkImage = new SparkImage();
 
 							mobjSparkImage.Spark = mobjSpark;
-							objImage = mobjSparkImage.GenerateMeta(objPicBox.CreateGraphics());
+							using (Graphics objGraphics = objPicBox.CreateGraphics())
+								objImage = mobjSparkImage.GenerateMeta(objGraphics);
 
 							break;
 
@@ -3464,7 +3478,8 @@ namespace SparkEditor
 								mobjSparkImageNoFont = new SparkImageNoFont();
 
 							mobjSparkImageNoFont.Spark = mobjSpark;
-							objImage = mobjSparkImageNoFont.GenerateMeta(objPicBox.CreateGraphics());
+							using (Graphics objGraphics = objPicBox.CreateGraphics())
+								objImage = mobjSparkImageNoFont.GenerateMeta(objGraphics);
 
 							break;
 					}
@@ -3545,14 +3560,14 @@ namespace SparkEditor
 
                 objDlg.Filter = sb.ToString();
 				// FilterIndex is 1-based and counts the filter pairs in order.
-				objDlg.FilterIndex = 6;
+				objDlg.FilterIndex = 4;
 
 
 				if (objDlg.ShowDialog() == DialogResult.OK)
 				{
 					string strFile = objDlg.FileName;
 
-					switch (Path.GetExtension(strFile))
+					switch (Path.GetExtension(strFile).ToLowerInvariant())
 					{
 						case ".bmp":
 	                    
@@ -3582,7 +3597,7 @@ namespace SparkEditor
 							break;
 
 						case ".emf":
-							mctlPreview.PicBox.Image.Save(strFile, ImageFormat.Wmf);
+							mctlPreview.PicBox.Image.Save(strFile, ImageFormat.Emf);
 							break;
 
 						case ".wmf":
@@ -3755,6 +3770,8 @@ namespace SparkEditor
 
 					if (mctlHorBars != null)
 						mctlHorBars.ReadSettings(objRegKey);
+
+					objRegKey.Close();
 				}
 			}
 			catch (Exception ex)
@@ -3794,6 +3811,8 @@ namespace SparkEditor
 
 						objRegKey.SetValue("InputValidation", ctlRange.CheckInput ? 1 : 0);
 					}
+
+					objRegKey.Close();
 				}
 
 				FormatInfo.WriteSettings();
@@ -4005,11 +4024,12 @@ namespace SparkEditor
 							grp.DrawImage(objBox.Image, iX, 0);
 							iX += objBox.Image.Width;
 						}
+						grp.Dispose();
 
 						// The strip is always written as images\mysparkticker0.png under the
 						// export path. The HTML refers to it by the matching relative path.
 						strMetaFile = Path.Combine(Path.Combine(strPath, "images"), string.Format("mysparkticker{0}.png", 0));
-						bmpX.Save(strMetaFile, ImageFormat.Png);
+						using (bmpX) bmpX.Save(strMetaFile, ImageFormat.Png);
 
 						strSource[0] = string.Format("./images/mysparkticker{0}.png", 0);
 

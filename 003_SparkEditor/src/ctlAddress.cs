@@ -149,6 +149,7 @@ namespace SparkEditor
                 // previous enabled states untouched.
                 if (objHost == WhichHostEnum.Excel || objHost == WhichHostEnum.None)
                 {
+                    ctlSource.ButtonXL.Enabled = true;
                     switch (objType)
                     {
                         case InsertTypeEnum.Formula:

@@ -199,6 +199,7 @@ namespace SparkEditor
                         this.mctlColPosNeg.ReadSettings(blReg);
                         this.mctlScaling.ReadSettings(blReg);
                         this.mctlStdDev.ReadSettings(blReg);
+                        blReg.Close();
                     }
                 }
             }
@@ -224,6 +225,7 @@ namespace SparkEditor
                         this.mctlColPosNeg.WriteSettings(blReg);
                         this.mctlScaling.WriteSettings(blReg);
                         this.mctlStdDev.WriteSettings(blReg);
+                        blReg.Close();
                     }
                 }
             }
@@ -527,6 +529,10 @@ namespace SparkEditor
             {
                 components.Dispose();
             }
+            if (disposing && (mobjTipColor != null))
+                mobjTipColor.Dispose();
+            if (disposing && (mobjTipCheck != null))
+                mobjTipCheck.Dispose();
             base.Dispose(disposing);
         }
         #endregion Windows Designer Code

@@ -68,10 +68,11 @@ namespace SparkEditor
 					// A closed curve with tension 0 joins the four corners with straight lines, so
 					// this fills a rectangle.
 					e.Graphics.FillClosedCurve(brush, curvePoints, FillMode.Winding, 0f);
+					brush.Dispose();
 				}
 				else
 				{
-					e.Graphics.DrawString("A",Font,new SolidBrush(Color.Black),0,-1);
+					e.Graphics.DrawString("A",Font,Brushes.Black,0,-1);
 				}
 
 			}

@@ -129,6 +129,7 @@ namespace SparkEditor
                         this.btnPos.Color = Color.FromArgb((int)colReg.GetValue("PosValues", Color.Black.ToArgb()));
                         this.btnNeg.ColIndex = (int)colReg.GetValue("ColIndexNeg", 1);
                         this.btnPos.ColIndex = (int)colReg.GetValue("ColIndexPos", 1);
+                        colReg.Close();
                     }
                 }
             }
@@ -156,6 +157,7 @@ namespace SparkEditor
                         colReg.SetValue("NegValues", this.btnNeg.Color.ToArgb());
                         colReg.SetValue("ColIndexNeg", this.btnNeg.ColIndex);
                         colReg.SetValue("ColIndexPos", this.btnPos.ColIndex);
+                        colReg.Close();
                     }
                 }
             }

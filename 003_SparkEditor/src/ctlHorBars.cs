@@ -44,6 +44,8 @@ namespace SparkEditor
 				{
 					components.Dispose();
 				}
+				if (mobjTipColor != null)
+					mobjTipColor.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -230,6 +232,15 @@ namespace SparkEditor
 					if (objSub != null)
 					{
 						mctlColPosNeg.ReadSettings(objSub);
+						// The typed range comes back once WriteSettings has saved it; before that the
+						// fields stay empty and the scaling stays the typed range.
+						RegistryKey objScaling = objSub.OpenSubKey("Scaling");
+						if (objScaling != null)
+						{
+							objScaling.Close();
+							mctlScaling.ReadSettings(objSub);
+						}
+						objSub.Close();
 					}
 				}
 			}
@@ -250,9 +261,10 @@ namespace SparkEditor
 					if (objSub != null)
 					{
 						mctlColPosNeg.WriteSettings(objSub);
-						// Scaling settings are written under "HorBars\Scaling", but this method
-						// does not read them back; ReadSettings only restores colours.
+						// Scaling settings are written under "HorBars\Scaling", where ReadSettings
+						// reads them back.
 						mctlScaling.WriteSettings(objSub);
+						objSub.Close();
 					}
 				}
 			}
@@ -361,14 +373,17 @@ namespace SparkEditor
 						
 				if (DialogResult.OK == objDlg.ShowDialog())
 				{
-					// The dialog result goes to the shared FormatInfo, not to the fields behind
-					// NumFormat, UseSourceCellFormat and ScaleDownFactor, which keep their start
-					// values.
+					// The dialog result goes to the shared FormatInfo and to the fields behind
+					// NumFormat, UseSourceCellFormat and ScaleDownFactor.
 					SparkLines.FormatInfo.NumberFormat = objDlg.NumFormat;
 					SparkLines.FormatInfo.UseSourceCellFormat = objDlg.UseSourceCellFormat;
 					SparkLines.FormatInfo.ScaleDownFactor = objDlg.ScaleDownFactor;
+					mobjNumFormat = objDlg.NumFormat;
+					mbUseSourceCellFormat = objDlg.UseSourceCellFormat;
+					mdScaleDownFactor = objDlg.ScaleDownFactor;
 					StateWasChanged();
 				}
+				objDlg.Dispose();
 			}
 			catch(Exception ex)
 			{

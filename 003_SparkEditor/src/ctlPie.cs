@@ -92,6 +92,7 @@ namespace SparkEditor
 						btnCol.Color=Color.FromArgb((int)objSubKey.GetValue("ColPie",Color.Black.ToArgb()));
 						// The missing-value default here is 1, whereas DefaultSettings uses -1.
 						btnCol.ColIndex=(int)objSubKey.GetValue("ColPieIndex",1);
+						objSubKey.Close();
 					}
 				}
 			}
@@ -113,6 +114,7 @@ namespace SparkEditor
 					{
 						objSubKey.SetValue("ColPie",btnCol.Color.ToArgb());
 						objSubKey.SetValue("ColPieIndex",btnCol.ColIndex);
+						objSubKey.Close();
 					}
 				}
 			}
@@ -204,6 +206,8 @@ namespace SparkEditor
 			{
 				if(components != null)
 					components.Dispose();
+				if(mobjTipCol != null)
+					mobjTipCol.Dispose();
 			}
 			base.Dispose( disposing );
 		}

@@ -154,6 +154,7 @@ namespace SparkEditor
             try
             {
                 bool bTemp = mbCheckInput;
+                mbCheckInput = true;
                 mstrOldValue = "";
                 txtAddress_TextChanged(this, new EventArgs()); // hack
                 mbCheckInput = bTemp;
@@ -182,6 +183,7 @@ namespace SparkEditor
                     frm.Info = GetMessage(frm.Info);
                     frm.Location = GetInfoLocation(frm);
                     frm.ShowDialog();
+                    frm.Dispose();
 
                     // The handler is detached while the old text is put back, since that
                     // assignment raises TextChanged again and would re-enter here.
@@ -369,8 +371,12 @@ namespace SparkEditor
 
                 if (mbHasFocus)
                 {
-                    // Each call makes a new Font, and the old one is not disposed here.
+                    // Each call makes a new Font and disposes the one it replaces, unless that is
+                    // the control's own font, which the label shows until the first call.
+                    Font objOldFont = lblValues.Font;
                     lblValues.Font = new Font(lblValues.Font, FontStyle.Bold);
+                    if (objOldFont != Font)
+                        objOldFont.Dispose();
                     if (ShowTip && mobjTipFocus != null)
                     {
                         string strInfo = String.Format(Resources.GetString(mobjTipFocus.ToString()),"\r\n"); 
@@ -379,7 +385,10 @@ namespace SparkEditor
                 }
                 else
                 {
+                    Font objOldFont = lblValues.Font;
                     lblValues.Font = new Font(lblValues.Font, FontStyle.Regular);
+                    if (objOldFont != Font)
+                        objOldFont.Dispose();
                     if (ShowTip && mobjTipNoFocus != null)
                     {
                         string strInfo = String.Format(Resources.GetString(mobjTipNoFocus.ToString()),"\r\n"); 

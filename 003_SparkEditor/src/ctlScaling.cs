@@ -42,6 +42,8 @@ namespace SparkEditor
 				{
 					components.Dispose();
 				}
+				if( mobjTip != null )
+					mobjTip.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -210,6 +212,8 @@ namespace SparkEditor
 				}
 				else if (objHost == WhichHostEnum.Excel)
 				{
+					RangeMax.ButtonXL.Enabled = true;
+					RangeMin.ButtonXL.Enabled = true;
 					if (License.Product == Product.FREE)
 					{
 						if (Scaling != ScalingEnum.ZeroToMax)
@@ -376,6 +380,7 @@ namespace SparkEditor
 						// Fallbacks give a 0 to 1 range when nothing is stored yet.
 						RangeMin.Values = objSub.GetValue("ScaleMin", "0").ToString();
 						RangeMax.Values = objSub.GetValue("ScaleMax", "1").ToString();
+						objSub.Close();
 					
 					}
 				}
@@ -399,6 +404,7 @@ namespace SparkEditor
 						objSub.SetValue("Scaling", (int)Scaling);
 						objSub.SetValue("ScaleMax", RangeMax.Values);
 						objSub.SetValue("ScaleMin", RangeMin.Values);
+						objSub.Close();
 					}
 				}
 			}

@@ -37,6 +37,8 @@ namespace SparkEditor
             {
                 components.Dispose();
             }
+            if (disposing && (mobjTip != null))
+                mobjTip.Dispose();
             base.Dispose(disposing);
         }
 
@@ -251,6 +253,7 @@ namespace SparkEditor
                         // written. A value outside 0 to 9 makes NumericUpDown throw; the exception
                         // is traced, and the colour read just before it is kept.
                         numStdDev.Value = (Decimal.Parse(objSubKey.GetValue("StdDev", "1").ToString()));
+                        objSubKey.Close();
                     }
                 }
             }
@@ -278,6 +281,7 @@ namespace SparkEditor
                         // The number is stored as a string, since a registry DWORD cannot hold the
                         // decimal places.
                         objSubKey.SetValue("StdDev", this.numStdDev.Value.ToString());
+                        objSubKey.Close();
                     }
                 }
             }

@@ -50,6 +50,9 @@ namespace SparkEditor {
       if (disposing && (components != null)) {
         components.Dispose();
       }
+      if (disposing && (mobjTip != null)) {
+        mobjTip.Dispose();
+      }
       base.Dispose(disposing);
     }
 
@@ -382,6 +385,7 @@ namespace SparkEditor {
             this.btnColFirst.ColIndex = (int)objValuesKey.GetValue("ColIndexFirst", 1);
             this.btnColLast.ColIndex = (int)objValuesKey.GetValue("ColIndexLast", 1);
             this.btnColTrend.ColIndex = (int)objValuesKey.GetValue("ColIndexTrend", 1);
+            objValuesKey.Close();
           }
         }
       }
@@ -414,6 +418,7 @@ namespace SparkEditor {
             objValuesKey.SetValue("ColIndexTrend", btnColTrend.ColIndex);
             objValuesKey.SetValue("ColIndexFirst", btnColFirst.ColIndex);
             objValuesKey.SetValue("ColIndexLast", btnColLast.ColIndex);
+            objValuesKey.Close();
           }
         }
       }
@@ -681,6 +686,7 @@ namespace SparkEditor {
           FormatInfo.ScaleDownFactor = dlg.ScaleDownFactor;
           StateWasChanged();
         }
+        dlg.Dispose();
       }
       catch (Exception ex) {
         Tracing.TraceException(ex);

@@ -179,6 +179,8 @@ namespace SparkEditor
             {
                 components.Dispose();
             }
+            if( disposing && mobjTip != null )
+                mobjTip.Dispose();
             base.Dispose( disposing );
         }
 

@@ -296,6 +296,7 @@ namespace SparkEditor
                         ButtonWin.ColIndex = (int)key.GetValue("ColWinIndex", 1);
                         ButtonTie.ColIndex = (int)key.GetValue("ColTieIndex", 1);
                         ButtonLose.ColIndex = (int)key.GetValue("ColLoseIndex", 1);
+                        key.Close();
                     }
                 }
             }
@@ -356,6 +357,7 @@ namespace SparkEditor
                         key.SetValue("ColWinIndex", ButtonWin.ColIndex);
                         key.SetValue("ColTieIndex", ButtonTie.ColIndex);
                         key.SetValue("ColLoseIndex", ButtonLose.ColIndex);
+                        key.Close();
                     }
                 }
             }
@@ -450,6 +452,8 @@ namespace SparkEditor
             {
                 components.Dispose();
             }
+            if( disposing && mobjTipColor != null )
+                mobjTipColor.Dispose();
             base.Dispose( disposing );
         }
 

@@ -9,7 +9,7 @@ namespace SparkEditor
 	/// Small hint form that closes itself on click, on mouse leave, or when the mouse moves away
 	/// from where it opened.
 	/// </summary>
-	public class frmInfo : System.Windows.Forms.Form
+	public class frmInfo : System.Windows.Forms.Form, IMessageFilter
 	{
 		#region Class Members
 
@@ -43,6 +43,7 @@ namespace SparkEditor
 
 				// Mouse position at creation; PreFilterMessage measures movement from this point.
 				mobjMouseLoc = Control.MousePosition;
+				Application.AddMessageFilter(this);
 			}
 			catch(Exception err)
 			{
@@ -126,6 +127,7 @@ namespace SparkEditor
 
 				Graphics g = txtInfo.CreateGraphics();
 				SizeF objSize = g.MeasureString(txtInfo.Text, txtInfo.Font);
+				g.Dispose();
 
 				int iLines = (int)(objSize.Width/txtInfo.Width + 0.5) + 1;
 
@@ -195,6 +197,7 @@ namespace SparkEditor
 			{
 				if(components != null)
 					components.Dispose();
+				Application.RemoveMessageFilter(this);
 			}
 			base.Dispose( disposing );
 		}

@@ -65,9 +65,11 @@ namespace SparkLines
 		public System.Drawing.Image GenerateMeta(Graphics g)
 		{
 			System.Drawing.Imaging.Metafile objMeta = null;
+			PictureBox p = null;
+			IntPtr h = IntPtr.Zero;
+			Graphics grfx = null;
 			try
 			{
-				PictureBox p = null;
 				if(g == null)
 				{
 					p = new PictureBox();
@@ -77,10 +79,10 @@ namespace SparkLines
 				// becomes the metafile frame, and the label rectangles used by DrawLegend.
 				MeasureSpark(g);
 				// The HDC stays held until every drawing call on grfx is done. If an exception is
-				// thrown first, ReleaseHdc is skipped and the handle stays acquired.
-				IntPtr h = g.GetHdc();
+				// thrown first, the finally below still releases it.
+				h = g.GetHdc();
 				objMeta = new System.Drawing.Imaging.Metafile(h, mrectCanvas, System.Drawing.Imaging.MetafileFrameUnit.Pixel, System.Drawing.Imaging.EmfType.EmfPlusDual);
-				Graphics grfx = Graphics.FromImage(objMeta);
+				grfx = Graphics.FromImage(objMeta);
 				grfx.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
 				grfx.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
 				grfx.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.None;
@@ -88,8 +90,8 @@ namespace SparkLines
 				grfx.TextContrast = 0;
 				// The canvas is filled first and the spark band over it, so the band shows inside
 				// a margin of canvas color.
-				grfx.FillRectangle(new SolidBrush(mcolCanvas), mrectCanvas);
-				grfx.FillRectangle(new SolidBrush(mcolSpark), mobjSparkCoord.SparkRect);
+				using(Brush objBrush = new SolidBrush(mcolCanvas)) grfx.FillRectangle(objBrush, mrectCanvas);
+				using(Brush objBrush = new SolidBrush(mcolSpark)) grfx.FillRectangle(objBrush, mobjSparkCoord.SparkRect);
 				// Antialiasing is turned on only after the background fills so their edges stay
 				// crisp. DrawBar and DrawHorBar switch it off again for their own shapes.
 				grfx.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
@@ -118,12 +120,22 @@ namespace SparkLines
 							break;
 					}
 				}
-				grfx.Dispose();
-				g.ReleaseHdc(h);
 			}
 			catch(Exception ex)
 			{
 				Tracing.TraceException(ex);
+			}
+			finally
+			{
+				if(grfx != null)
+					grfx.Dispose();
+				if(h != IntPtr.Zero)
+					g.ReleaseHdc(h);
+				if(p != null)
+				{
+					g.Dispose();
+					p.Dispose();
+				}
 			}
 			return objMeta;
 		}
@@ -470,9 +482,9 @@ namespace SparkLines
 				Color colHB = mobjSpark.Numbers[0] >= 0 ? mobjSpark.ColorPos : mobjSpark.ColorNeg;
 				Rectangle r = new Rectangle(pnt, new Size(Math.Abs(mobjSpark.HBVal) * mintHBPPU, 10));
 				if(mobjSpark.SparkType == SparkTypeEnum.HorBar)
-					objGrfx.FillRectangle(new SolidBrush(colHB), r);
+					using(Brush objBrush = new SolidBrush(colHB)) objGrfx.FillRectangle(objBrush, r);
 				else if( mobjSpark.SparkType == SparkTypeEnum.HorBarOutline)
-					objGrfx.DrawRectangle(new Pen(colHB), r);
+					using(Pen objPen = new Pen(colHB)) objGrfx.DrawRectangle(objPen, r);
 			}
 			catch(Exception ex)
 			{
@@ -576,11 +588,11 @@ namespace SparkLines
 					{
 						case SparkTypeEnum.Bar:
 						case SparkTypeEnum.BarNarrow:
-							objGrfx.FillRectangle(new SolidBrush(mobjSpark.Colors[intValue]), r);
+							using(Brush objBrush = new SolidBrush(mobjSpark.Colors[intValue])) objGrfx.FillRectangle(objBrush, r);
 							break;
 						case SparkTypeEnum.BarOutline:
 						case SparkTypeEnum.BarNarrowOutline:
-							objGrfx.DrawRectangle(new Pen((Brush)new SolidBrush(mobjSpark.Colors[intValue])), r);
+							using(Pen objPen = new Pen(mobjSpark.Colors[intValue])) objGrfx.DrawRectangle(objPen, r);
 							break;
 					}
 					r.Offset(mintBarWidth + mintBarSpace, 0);
@@ -640,9 +652,9 @@ namespace SparkLines
 					Statistics();
 					int intMax = Spark.LinearTransform(mdAvg + (mobjSpark.StdDev * mdStdDev), dMin , dMax , dLTYaxis, dUTYaxis, false);
 					int intMin = Spark.LinearTransform(mdAvg - (mobjSpark.StdDev * mdStdDev), dMin , dMax , dLTYaxis, dUTYaxis, false);
-					objGrfx.FillRectangle(new SolidBrush(mobjSpark.ColorStdDev), mobjSparkCoord.rectSpark.X, intBaseAdj-intMax, mrectSpark.Width, intMax - intMin);
+					using(Brush objBrush = new SolidBrush(mobjSpark.ColorStdDev)) objGrfx.FillRectangle(objBrush, mobjSparkCoord.rectSpark.X, intBaseAdj-intMax, mrectSpark.Width, intMax - intMin);
 				}
-				Pen penSpark = new System.Drawing.Pen((Brush)new System.Drawing.SolidBrush(Color.Black),0.5f);
+				Pen penSpark = new System.Drawing.Pen(Color.Black,0.5f);
 				penSpark.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 				PointF[] pntValue = new PointF[daNums.Length];
 				intValue = 0;
@@ -659,6 +671,7 @@ namespace SparkLines
 					if(pntValue.Length > 1)
 						objGrfx.DrawLines(penSpark,pntValue);
 				}
+				penSpark.Dispose();
 				Color col;
 				if(mobjSpark.SparkType == SparkTypeEnum.Points 
 					|| mobjSpark.SparkType == SparkTypeEnum.LinePoints)
@@ -671,7 +684,7 @@ namespace SparkLines
 							col = mobjSpark.Colors[intValue];
 						else
 							col = mobjSpark.Colors[intValue*2];
-						objGrfx.FillPie(new System.Drawing.SolidBrush(col), (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
+						using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
 					}
 				}
 				else
@@ -690,7 +703,7 @@ namespace SparkLines
 							|| mobjSpark.ShowMaxMin && dVal == mobjSpark.MaxVal)
 						{
 							col = mobjSpark.Colors[intValue+intCol];
-							objGrfx.FillPie(new System.Drawing.SolidBrush(col), (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
+							using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
 							intCol++;
 						}
 					}
@@ -727,6 +740,7 @@ namespace SparkLines
 							brush = new SolidBrush(col);
 							string strVal = mobjSpark.FirstValString;
 							g.DrawString(strVal,objFont, brush, pntText, StringFormat.GenericTypographic);
+							brush.Dispose();
 						}
 						if(mobjSpark.ShowLast)
 						{
@@ -735,6 +749,7 @@ namespace SparkLines
 							brush = new SolidBrush(col);
 							string strVal = mobjSpark.LastValString;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 						}
 						if(mobjSpark.ShowTrend)
 						{
@@ -749,6 +764,7 @@ namespace SparkLines
 							else
 								pntText.Offset(0,4);
 							g.DrawString(strVal,mobjSpark.TrendFont, brush, pntText,StringFormat.GenericTypographic);
+							brush.Dispose();
 							g.TextRenderingHint = hint;
 						}
 						if(mobjSpark.ShowMaxMin)
@@ -758,24 +774,29 @@ namespace SparkLines
 							brush = new SolidBrush(Color.Black);
 							strVal = mobjSpark.MinMaxBracketOpen;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 							pntText = objLocation.rectMin.Location;
 							col = mobjSpark.SuppressMinColor ? Color.Black : mobjSpark.ColorMin;
 							brush = new SolidBrush(col);
 							strVal = mobjSpark.MinValString;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 							pntText = objLocation.rectSep.Location;
 							brush = new SolidBrush(Color.Black);
 							strVal = mobjSpark.MinMaxSep;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 							pntText = objLocation.rectMax.Location;
 							col = mobjSpark.SuppressMaxColor ? Color.Black : mobjSpark.ColorMax;
 							brush = new SolidBrush(col);
 							strVal = mobjSpark.MaxValString;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 							pntText = objLocation.rectBC.Location;
 							brush = new SolidBrush(Color.Black);
 							strVal = mobjSpark.MinMaxBracketClose;
 							g.DrawString(strVal,objFont, brush, pntText);
+							brush.Dispose();
 						}
 						break;
 				}

@@ -29,11 +29,13 @@ namespace SparkLines
     {
      // Returns a metafile sized to Spark Size
      Metafile  objMeta = null;
+     PictureBox objPictureBox = null;
+     IntPtr hdc = IntPtr.Zero;
+     Graphics gMeta = null;
      // Any failure is traced and swallowed, so the caller can receive null, or a metafile that was
      // never fully drawn.
      try
       {
-       PictureBox objPictureBox = null;
        if (g == null)
         {
          // With no Graphics supplied, a throwaway PictureBox provides a screen Graphics both for
@@ -42,13 +44,13 @@ namespace SparkLines
          g = objPictureBox.CreateGraphics();
         }
        SparkSize  objSize = this.MeasureSpark(g);
-       IntPtr hdc = g.GetHdc();
+       hdc = g.GetHdc();
        Rectangle objRectangle = new Rectangle(new Point(0,0),objSize.TotalSize);
        // The metafile takes its reference resolution from the supplied device context, and its
        // frame is given in pixels, so the legend widths measured on the same Graphics line up with
        // the recorded drawing.
        objMeta = new Metafile(hdc,objRectangle,MetafileFrameUnit.Pixel,EmfType.EmfPlusDual);
-       Graphics gMeta = Graphics.FromImage(objMeta);
+       gMeta = Graphics.FromImage(objMeta);
 
        gMeta.InterpolationMode = InterpolationMode.Low;
        gMeta.SmoothingMode     = SmoothingMode.None;
@@ -57,7 +59,7 @@ namespace SparkLines
        gMeta.TextContrast      = 0;
 
        // Set to background color
-       gMeta.FillRectangle(new SolidBrush(Color.White),objRectangle);
+       gMeta.FillRectangle(Brushes.White,objRectangle);
 
        // With no values nothing but the white background is drawn, so the image keeps the measured
        // size but stays blank.
@@ -85,6 +87,7 @@ namespace SparkLines
                      Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                      strChar = mobjSpark.Codes[i].ToString();
                      gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                     objBrush.Dispose();
                      pntSpark.X += intWidth;
                     }
                 break;
@@ -97,6 +100,7 @@ namespace SparkLines
                      Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                      strChar = mobjSpark.Codes[i].ToString();
                      gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                     objBrush.Dispose();
                      pntSpark.X += intWidth;
                     }
                 break;
@@ -109,6 +113,7 @@ namespace SparkLines
                      Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                      strChar = mobjSpark.Codes[i].ToString();
                      gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                     objBrush.Dispose();
                      pntSpark.X += intWidth;
                     }
                 break;
@@ -126,6 +131,7 @@ namespace SparkLines
                  Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                  strChar = mobjSpark.Codes[i].ToString();
                  gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                 objBrush.Dispose();
                  pntSpark.X += intWidth;
                 }
                 pntSpark.X = fltPointPosition;
@@ -135,6 +141,7 @@ namespace SparkLines
                  Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                  strChar = mobjSpark.Codes[i].ToString();
                  gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                 objBrush.Dispose();
                  pntSpark.X += intWidth;
                 }
                 break;
@@ -146,6 +153,7 @@ namespace SparkLines
                      Brush  objBrush = new SolidBrush(mobjSpark.Colors[i]);
                      strChar = mobjSpark.Codes[i].ToString();
                      gMeta.DrawString(strChar,objFont,objBrush,pntSpark);
+                     objBrush.Dispose();
                      pntSpark.X += intWidth;
                     }
                 break;
@@ -157,14 +165,23 @@ namespace SparkLines
          DrawLegend(SparkLegend.Last,objSize,gMeta);
          DrawLegend(SparkLegend.MinMax,objSize,gMeta);
         }
-       // The metafile Graphics must be disposed before the image is returned, since records are
-       // only complete once it is closed; the device context is released afterwards, not before.
-       gMeta.Dispose();
-       g.ReleaseHdc(hdc);
       }
      catch(Exception  ex)
       {
        Tracing.TraceException(ex);
+      }
+     finally
+      {
+       // The metafile Graphics must be disposed before the image is returned, since records are
+       // only complete once it is closed; the device context is released afterwards, not before.
+       // This also runs after a failure, so the caller's Graphics is never left locked.
+       if (gMeta != null) gMeta.Dispose();
+       if (hdc != IntPtr.Zero) g.ReleaseHdc(hdc);
+       if (objPictureBox != null)
+        {
+         g.Dispose();
+         objPictureBox.Dispose();
+        }
       }
      return objMeta;
     }
@@ -299,7 +316,7 @@ namespace SparkLines
          case SparkTypeEnum.Bar:
        Font  objFontValues = mobjSpark.LegendFont;
        //Check First
-       if (mobjSpark.ShowFirst)
+       if (mode == SparkLegend.First && mobjSpark.ShowFirst)
         {
          Color objFirstColor = mobjSpark.SuppressFirstColor ? Color.Black : mobjSpark.ColorFirst;       
          Brush objFirstBrush = new SolidBrush(objFirstColor);
@@ -307,9 +324,10 @@ namespace SparkLines
          // First and trend use the typographic format, which leaves out the default padding; last
          // and min/max use the default format and keep the padding.
          g.DrawString(strFirst,objFontValues,objFirstBrush,objLocation.PntFirst,StringFormat.GenericTypographic);
+         objFirstBrush.Dispose();
         }
 
-       if (mobjSpark.ShowTrend) 
+       if (mode == SparkLegend.Trend && mobjSpark.ShowTrend) 
         {
          Brush objTrendBrush = new SolidBrush(mobjSpark.ColorTrend);
          string strTrend = mobjSpark.Trend;
@@ -318,41 +336,48 @@ namespace SparkLines
          TextRenderingHint  hint = g.TextRenderingHint;
          if (!mobjSpark.NoTrend) g.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
          g.DrawString(strTrend,mobjSpark.TrendFont,objTrendBrush,objLocation.PntTrend,StringFormat.GenericTypographic);
+         objTrendBrush.Dispose();
          g.TextRenderingHint = hint;
         }
 
-       if (mobjSpark.ShowLast)
+       if (mode == SparkLegend.Last && mobjSpark.ShowLast)
         {
          Color objLastColor = mobjSpark.SuppressLastColor ? Color.Black : mobjSpark.ColorLast;
          Brush objLastBrush = new SolidBrush(objLastColor);
          string strLast = mobjSpark.LastValString;
          g.DrawString(strLast,objFontValues,objLastBrush,objLocation.PntLast);
+         objLastBrush.Dispose();
         }
-       if (mobjSpark.ShowMaxMin) 
+       if (mode == SparkLegend.MinMax && mobjSpark.ShowMaxMin) 
         {
          string strValue = null; 
          // Draw brackets in Black
          Brush objBlackBrush = new SolidBrush(Color.Black);
          strValue = mobjSpark.MinMaxBracketOpen;
          g.DrawString(strValue,objFontValues,objBlackBrush,objLocation.PntMinMaxBracketOpen);
+         objBlackBrush.Dispose();
          // Draw min
          Color objMinColor = mobjSpark.SuppressMinColor ? Color.Black : mobjSpark.ColorMin;
          Brush objMinBrush = new SolidBrush(objMinColor);
          strValue = mobjSpark.MinValString;
          g.DrawString(strValue,objFontValues,objMinBrush,objLocation.PntMin);
+         objMinBrush.Dispose();
          // Draw separator
          objBlackBrush = new SolidBrush(Color.Black);
          strValue = mobjSpark.MinMaxSep;
          g.DrawString(strValue,objFontValues,objBlackBrush,objLocation.PntMinMaxSep);
+         objBlackBrush.Dispose();
          // Draw max
          Color objMaxColor = mobjSpark.SuppressMaxColor ? Color.Black : mobjSpark.ColorMax;
          Brush objMaxBrush = new SolidBrush(objMaxColor);
          strValue = mobjSpark.MaxValString;
          g.DrawString(strValue,objFontValues,objMaxBrush,objLocation.PntMax);
+         objMaxBrush.Dispose();
          // Draw closing bracket
          objBlackBrush = new SolidBrush(Color.Black);
          strValue = mobjSpark.MinMaxBracketClose;
          g.DrawString(strValue,objFontValues,objBlackBrush,objLocation.PntMinMaxBracketClose);
+         objBlackBrush.Dispose();
         }
        break;
       }

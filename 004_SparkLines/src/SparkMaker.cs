@@ -1012,7 +1012,7 @@ namespace SparkLines
 					}
 					if (mctlWinLoose != null) mctlWinLoose.ReadSettings(regKey);
 					if (mctlPie != null) mctlPie.ReadSettings(regKey);
-
+					regKey.Close();
 				}
 			}
 			catch (System.Exception objE)
@@ -1047,6 +1047,7 @@ namespace SparkLines
 						if (mctlWinLoose != null) mctlWinLoose.WriteSettings(regKey);
 						if (mctlPie != null) mctlPie.WriteSettings(regKey);
 					}
+					regKey.Close();
 				}
 			}
 			catch (System.Exception objE)
@@ -1267,6 +1268,8 @@ namespace SparkLines
 						{ 
 							PictureBox obj = (PictureBox)objRemoveList[x];
 							pnlPreview.Controls.Remove(obj);
+							if (obj.Image != null) obj.Image.Dispose();
+							obj.Dispose();
 						}
 						// remove items from array list
 						mobjListPicBoxes.RemoveRange(nStartIndex, nRange);
@@ -1297,6 +1300,8 @@ namespace SparkLines
 				mobjSpark.SparkType = objType;
 				SetSparkParameters(mobjSpark);
 				mobjSpark.InString = strValues;
+				Graphics gfx = objPicBox.CreateGraphics();
+				Image objOldImage = objPicBox.Image;
 
 				// the way the spark is generated also depends on the chosen sparkline
 				switch (objType)
@@ -1307,14 +1312,16 @@ namespace SparkLines
 					case SparkTypeEnum.Pie:
 						if (mobjSparkImage == null) mobjSparkImage = new SparkImage();
 						mobjSparkImage.Spark = mobjSpark;
-						objPicBox.Image = mobjSparkImage.GenerateMeta(objPicBox.CreateGraphics());
+						objPicBox.Image = mobjSparkImage.GenerateMeta(gfx);
 						break;
 					default:
 						if (mobjSparkImageNoFont == null) mobjSparkImageNoFont = new SparkImageNoFont();
 						mobjSparkImageNoFont.Spark = mobjSpark;
-						objPicBox.Image = mobjSparkImageNoFont.GenerateMeta(objPicBox.CreateGraphics());
+						objPicBox.Image = mobjSparkImageNoFont.GenerateMeta(gfx);
 						break;
 				}
+				gfx.Dispose();
+				if (objOldImage != null) objOldImage.Dispose();
 			}
 			catch (System.Exception objE)
 			{
@@ -1473,8 +1480,8 @@ namespace SparkLines
 								if (mobjXLRange != null)
 								{
 									// Reading the Excel font is wrapped in a switch of the thread
-									// culture to the Excel application and a reset afterwards. The
-									// reset is skipped if the font read throws.
+									// culture to the Excel application and a reset afterwards. If
+									// the font read throws, the catch below resets it.
 									SparkOffice.ExcelSetThreadCulture(mobjXLRange.Application);
 									string strTest = mobjXLRange.Font.Name.ToString();
 									if (!Spark.IsSparkFont(strTest)) 
@@ -1523,6 +1530,7 @@ namespace SparkLines
 			}
 			catch (System.Exception objE)
 			{
+				SparkOffice.ExcelResetThreadCulture();
 				Tracing.TraceException(objE);
 			}
 		}		
@@ -1808,8 +1816,8 @@ namespace SparkLines
 			{
 				if (BeforeInsert != null)
 				{
-					// The wait cursor is reset only on the normal path. If BeforeInsert throws,
-					// the cursor stays as the wait cursor.
+					// The wait cursor is reset after the insert, or in the catch if BeforeInsert
+					// throws.
 					this.Cursor = Cursors.WaitCursor;
 
 					InsertEventArgs objArgs = new InsertEventArgs();
@@ -1827,6 +1835,7 @@ namespace SparkLines
 			}
 			catch (System.Exception objE)
 			{
+				this.Cursor = Cursors.Default;
 				Tracing.TraceException(objE);
 			}
 		}
@@ -1866,9 +1875,8 @@ namespace SparkLines
 				{
 					// path, filename, extension that has been chosen ...
 					string strFile = objSave.FileName;
-					// The extension is compared as typed and is case-sensitive, so ".PNG" matches
-					// no case and nothing is written.
-					switch (Path.GetExtension(strFile))
+					// The extension is compared in lower case, so ".PNG" is saved like ".png".
+					switch (Path.GetExtension(strFile).ToLowerInvariant())
 					{
 						case ".bmp":
 							// Only the first preview box is saved, even when the input holds
@@ -1894,7 +1902,7 @@ namespace SparkLines
 							mpicPreview.Image.Save(strFile, System.Drawing.Imaging.ImageFormat.Tiff);
 							break;
 						case ".emf":
-							mpicPreview.Image.Save(strFile, System.Drawing.Imaging.ImageFormat.Wmf);
+							mpicPreview.Image.Save(strFile, System.Drawing.Imaging.ImageFormat.Emf);
 							break;
 						case ".wmf":
 							mpicPreview.Image.Save(strFile, System.Drawing.Imaging.ImageFormat.Wmf);
@@ -2146,11 +2154,13 @@ namespace SparkLines
 							gfxT.DrawImage(objPic.Image, intMoveRight, 0);
 							intMoveRight = intMoveRight + objPic.Image.Width;
 						}
+						gfxT.Dispose();
 						
 						// The image is written to the images subfolder under the export path, and
 						// the HTML refers to it through a matching relative path.
 						string strImages = Path.Combine(Path.Combine(strPath, "images"), string.Format("mysparkticker{0}.png", 0));
 						objBitmap.Save(strImages, System.Drawing.Imaging.ImageFormat.Png);
+						objBitmap.Dispose();
 
 						arrPath[0] = string.Format("./images/mysparkticker{0}.png", 0);
 						e.Source = arrPath;

@@ -42,8 +42,7 @@ namespace SparkLines
 		/// </summary>
 		public void CellInsertFont(Spark objSpark, Excel.Range objRange, MoveDirEnum objDir)
 		{
-			// Nothing here runs inside a finally block. If any step throws,
-			// ExcelResetThreadCulture is skipped and the thread keeps en-US until the next reset.
+			// If any step throws, the catch resets the culture, so the thread does not keep en-US.
 			try
 			{
 				ExcelSetThreadCulture(objRange.Application);
@@ -60,6 +59,7 @@ namespace SparkLines
 			}
 			catch(Exception exc)
 			{
+				ExcelResetThreadCulture();
 				Tracing.TraceException(exc);
 			}
 		}
@@ -331,6 +331,7 @@ namespace SparkLines
 			}
 			catch(Exception exc)
 			{
+				ExcelResetThreadCulture();
 				Tracing.TraceException(exc);
 			}
 		}

@@ -97,6 +97,9 @@ namespace SparkLines
 				{
 					components.Dispose();
 				}
+				// The tool tips are not in components, so they are disposed here.
+				if(mobjTipShort != null) mobjTipShort.Dispose();
+				if(mobjTipLong != null) mobjTipLong.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -1144,6 +1147,7 @@ namespace SparkLines
 						objSubKey.SetValue("Scaling",     (int)this.ScalingMode);
 						objSubKey.SetValue("ScaleMax",     this.numMax.Value.ToString());
 						objSubKey.SetValue("ScaleMin",     this.numMin.Value.ToString());
+						objSubKey.Close();
 					}
 				}
 			}
@@ -1192,7 +1196,7 @@ namespace SparkLines
 						// user are not persisted, so an index saved while they existed can point
 						// elsewhere or out of range, and throw.
 						this.cboSpecialChars.SelectedIndex  = (int)objSubKey.GetValue("SymIndex",    0);
-						this.lnkStdDev.BackColor    = Color.FromArgb((int)objSubKey.GetValue("ColStdDev",  Color.FromArgb(88, 201, 214).ToArgb()));
+						this.lnkStdDev.BackColor    = Color.FromArgb((int)objSubKey.GetValue("ColStdDev",  mcolStdDevCol.ToArgb()));
 						// Decimals are stored as strings and parsed with the current culture. A
 						// value written under a culture with a different decimal separator can
 						// parse wrongly or throw.
@@ -1201,6 +1205,7 @@ namespace SparkLines
 						this.ScalingMode    = (ScalingEnum)objSubKey.GetValue("Scaling", ScalingEnum.ZeroToMax);
 						this.numMin.Value   = decimal.Parse(objSubKey.GetValue("ScaleMin", "0").ToString());
 						this.numMax.Value   = decimal.Parse(objSubKey.GetValue("ScaleMax", "0").ToString());
+						objSubKey.Close();
 					}
 				}
 			}
@@ -1338,19 +1343,24 @@ namespace SparkLines
 
 				if(this.UseSymbol())
 				{
+					// Each character of the symbol is escaped with a backslash, so a sign such as
+					// "‰" or "%" is printed as it is and does not scale the value. The examples
+					// below show the symbol unescaped.
+					string strSymbol = System.Text.RegularExpressions.Regex.Replace(cboSpecialChars.Text, ".", @"\$0");
+
 					if(this.SymbolBefore())
 					{
-						strNumFormat = string.Format("{0}{1}", cboSpecialChars.Text, strNumFormat);
+						strNumFormat = string.Format("{0}{1}", strSymbol, strNumFormat);
 						// strDigits becomes the zero-section format, one "0" plus the same
 						// decimals and symbol. For example, "€0.00" when the symbol comes before.
-						strDigits    = string.Format("{0}0{1}", cboSpecialChars.Text, strDigits);
+						strDigits    = string.Format("{0}0{1}", strSymbol, strDigits);
 					}
 					else
 					{
 						// The arguments are swapped so the symbol follows the number, for example
 						// "#,#.00 €".
-						strNumFormat = string.Format("{1}{0}", cboSpecialChars.Text, strNumFormat);
-						strDigits    = string.Format("0{1}{0}", cboSpecialChars.Text, strDigits);
+						strNumFormat = string.Format("{1}{0}", strSymbol, strNumFormat);
+						strDigits    = string.Format("0{1}{0}", strSymbol, strDigits);
 					}
 				}
 				else
@@ -1721,6 +1731,7 @@ namespace SparkLines
 
 					StateChanged(this, new StateEventArgs());
 				}
+				dlgColor.Dispose();
 			}
 			catch(Exception exc)
 			{

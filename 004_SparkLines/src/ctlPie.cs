@@ -38,6 +38,8 @@ namespace SparkLines
      {
       components.Dispose();
      }
+     // The tool tip is not in components, so it is disposed here.
+     if (mobjTip != null) mobjTip.Dispose();
     }
     base.Dispose( disposing );
    }
@@ -180,6 +182,7 @@ namespace SparkLines
          // has been saved; a value stored as some other type makes the cast throw, and that is
          // traced, leaving the current colour in place.
          lnkColor.LinkColor = Color.FromArgb((int)objSubKey.GetValue("Color", Color.Black.ToArgb() ));
+         objSubKey.Close();
         }
       } 
      catch (Exception ex) { Tracing.TraceException(ex); }
@@ -194,6 +197,7 @@ namespace SparkLines
         {
          Microsoft.Win32.RegistryKey objSubKey = objKey.CreateSubKey("Pie");
          objSubKey.SetValue("Color",lnkColor.LinkColor.ToArgb());
+         objSubKey.Close();
         }
       } 
      catch (Exception ex) { Tracing.TraceException(ex); }
@@ -268,6 +272,7 @@ namespace SparkLines
          StateEventArgs e1 = new StateEventArgs();
          StateChanged(this,e1);
         }
+       objColors.Dispose();
       } 
      catch (Exception ex) { Tracing.TraceException(ex); }
     }

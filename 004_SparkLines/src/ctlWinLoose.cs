@@ -68,6 +68,8 @@ namespace SparkLines
                 {
                     components.Dispose();
                 }
+                // The tool tip is not in components, so it is disposed here.
+                if(mobjTip != null) mobjTip.Dispose();
             }
             base.Dispose( disposing );
         }
@@ -286,6 +288,7 @@ namespace SparkLines
                     lnkTie.LinkColor = Color.FromArgb((int)objSubKey.GetValue("ColTie", Color.Black.ToArgb()));
                     lnkLoss.LinkColor = Color.FromArgb((int)objSubKey.GetValue("ColLoss", Color.Black.ToArgb()));
                     lnkWin.LinkColor = Color.FromArgb((int)objSubKey.GetValue("ColWin", Color.Black.ToArgb()));
+                    objSubKey.Close();
                 }
             }
             catch (System.Exception er)
@@ -311,6 +314,7 @@ namespace SparkLines
                     objSubKey.SetValue("ColTie", lnkTie.LinkColor.ToArgb());
                     objSubKey.SetValue("ColLoss", lnkLoss.LinkColor.ToArgb());
                     objSubKey.SetValue("ColWin", lnkWin.LinkColor.ToArgb());
+                    objSubKey.Close();
                 }
             }
             catch (System.Exception er)
@@ -410,6 +414,7 @@ namespace SparkLines
                     // colour properties.
                     StateChanged(this, new StateEventArgs());
                 }
+                dlg.Dispose();
             }
             catch (System.Exception er)
             {

@@ -165,16 +165,24 @@ namespace SparkMaker.Tests
 		[Fact]
 		public void RightClickCaptionsTheEditButtonWhichOpensTheEditor()
 		{
+			mobjXL.get_Range("C1").Formula = "=SparkbarsColored(A1:A3,D1)";
 			Connect objConnect = Load(mobjXL);
 			try
 			{
 				Office.CommandBarButton objEdit = Button(mobjXL.CommandBars, "Insert Sparkline...");
+				// the target of C1's formula is right-clicked, its menu left unused
+				mobjXL.RaiseSheetBeforeRightClick(mobjSheet, mobjXL.get_Range("D1"));
+				Assert.Equal("Edit Sparkline...", objEdit.Caption);
+				// a right-click selects the cell, as in Excel
+				mobjXL.get_Range("B1").Select();
 				mobjXL.RaiseSheetBeforeRightClick(mobjSheet, mobjXL.get_Range("B1"));
 				Assert.Equal("Edit Sparkline...", objEdit.Caption);
 
 				CloseReminder();
 				objEdit.Execute();
-				Assert.NotNull(OpenForm<SparkEdit>());
+				SparkEdit objEditor = OpenForm<SparkEdit>();
+				ctlAddress objAddress = (ctlAddress)typeof(SparkEdit).GetField("mctlAddress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(objEditor);
+				Assert.Equal("B1", objAddress.Formula.Values);
 
 				mobjXL.RaiseSheetBeforeRightClick(mobjSheet, mobjXL.get_Range("C5"));
 				Assert.Equal("Insert Sparkline...", objEdit.Caption);
@@ -255,6 +263,8 @@ namespace SparkMaker.Tests
 
 				objRegister.Invoke(null, new object[] { typeof(Connect) });
 				objRegister.Invoke(null, new object[] { typeof(Connect) });
+				// registration closes its handle of the key, which under Mono closes this one too
+				objOptions = Registry.CurrentUser.OpenSubKey(cOptions, true);
 
 				Assert.Equal(new[] { "OPEN", "OPEN1" }, objOptions.GetValueNames().OrderBy(strName => strName));
 				Assert.Equal("/R \"other.xll\"", objOptions.GetValue("OPEN"));

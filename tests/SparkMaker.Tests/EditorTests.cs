@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using SparkEditor;
 using SparkLines;
 using Xunit;
@@ -48,8 +49,8 @@ namespace SparkMaker.Tests
 		}
 
 		/// <summary>Acts on the first dialog of type T (or of the type named) once its modal loop
-		/// shows it.</summary>
-		static void WhenShown<T>(Action<T> objAct, string strTypeName = null) where T : Form
+		/// shows it; the timer returned stops the wait.</summary>
+		static Timer WhenShown<T>(Action<T> objAct, string strTypeName = null) where T : Form
 		{
 			Timer objTimer = new Timer();
 			objTimer.Interval = 50;
@@ -66,6 +67,7 @@ namespace SparkMaker.Tests
 				}
 			};
 			objTimer.Start();
+			return objTimer;
 		}
 
 		[Fact]
@@ -230,6 +232,164 @@ namespace SparkMaker.Tests
 
 				string strSep = CultureInfo.InstalledUICulture.NumberFormat.CurrencyDecimalSeparator;
 				Assert.Equal(" 2000" + strSep + "25", Get<Spark>(objEditor, "mobjSpark").LastValString);
+			}
+		}
+
+		[Fact]
+		public void NumberFormatChosenForHorizontalBarsIsKeptByThePanel()
+		{
+			PropertyInfo objScaleDown = typeof(SparkEdit).Assembly.GetType("SparkLines.FormatInfo").GetProperty("ScaleDownFactor");
+			object objOldScaleDown = objScaleDown.GetValue(null);
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				ctlHorBars objHorBars = Get<ctlHorBars>(objEditor, "mctlHorBars");
+				try
+				{
+					WhenShown<frmNumFormat>(delegate(frmNumFormat objDlg)
+					{
+						((NumericUpDown)objDlg.Controls["nudDecimals"]).Value = 2;
+						((CheckBox)objDlg.Controls["chkGroupSep"]).Checked = false;
+						((CheckBox)objDlg.Controls["chkSourceCellFormat"]).Checked = false;
+						((NumericUpDown)objDlg.Controls["nudScaleDown"]).Value = 0.5m;
+						((Button)objDlg.Controls["btnOK"]).PerformClick();
+					});
+					typeof(ctlHorBars).GetMethod("lnkVal_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+						.Invoke(objHorBars, new object[] { null, null });
+
+					Assert.Equal(2, objHorBars.NumFormat.CurrencyDecimalDigits);
+					Assert.False(objHorBars.UseSourceCellFormat);
+					Assert.Equal(0.5, objHorBars.ScaleDownFactor);
+				}
+				finally
+				{
+					objScaleDown.SetValue(null, objOldScaleDown);
+				}
+			}
+		}
+
+		[Fact]
+		public void HorizontalBarsRangeSavedOnCloseIsReadBackOnOpen()
+		{
+			RegistryKey objKey = Registry.CurrentUser.CreateSubKey(@"Software\Pelmerel & Company\SparkMaker4");
+			object objOldSave = objKey.GetValue("SaveBeforeClose", 0);
+			objKey.SetValue("SaveBeforeClose", 1);
+			try
+			{
+				// closing the editor writes the settings, opening it reads them back
+				using (SparkEdit objEditor = OpenEditor(null))
+				{
+					ctlScaling objScaling = Get<ctlHorBars>(objEditor, "mctlHorBars").Scaling;
+					objScaling.RangeMin.Values = "-3";
+					objScaling.RangeMax.Values = "12";
+					objEditor.Close();
+				}
+				using (SparkEdit objEditor = OpenEditor(null))
+				{
+					ctlScaling objScaling = Get<ctlHorBars>(objEditor, "mctlHorBars").Scaling;
+					Assert.Equal("-3", objScaling.RangeMin.Values);
+					Assert.Equal("12", objScaling.RangeMax.Values);
+					Assert.Equal(ScalingEnum.UserDef, objScaling.Scaling);
+				}
+			}
+			finally
+			{
+				// the editor closes its handle of the key, which under Mono closes this one too
+				objKey = Registry.CurrentUser.CreateSubKey(@"Software\Pelmerel & Company\SparkMaker4");
+				objKey.SetValue("SaveBeforeClose", objOldSave);
+				objKey.DeleteSubKeyTree(@"HorBars\Scaling", false);
+				objKey.Close();
+			}
+		}
+
+		[Fact]
+		public void SourceCheckedOnDemandRejectsInvalidTextWhileInputChecksAreOff()
+		{
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				ctlAddress objAddress = Get<ctlAddress>(objEditor, "mctlAddress");
+				bool bCheck = ctlRange.CheckInput;
+				Timer objWait = null;
+				try
+				{
+					ctlRange.CheckInput = false;
+					objAddress.Source.Values = "A1:A5:B";
+					// the hint for invalid text, closed here if the mouse doesn't close it
+					objWait = WhenShown<frmInfo>(delegate(frmInfo objInfo) { objInfo.Close(); });
+					objAddress.CheckSource();
+
+					Assert.Equal("", objAddress.Source.Values);
+					Assert.False(ctlRange.CheckInput);
+				}
+				finally
+				{
+					objWait.Dispose();
+					ctlRange.CheckInput = bCheck;
+				}
+			}
+		}
+
+		[Fact]
+		public void HintClosesWhenTheMouseMovesAwayFromWhereItOpened()
+		{
+			using (SparkEdit objEditor = OpenEditor(null))
+			{
+				ctlRange objSource = Get<ctlAddress>(objEditor, "mctlAddress").Source;
+				bool bShown = false, bStillOpen = false;
+				Timer objLater = new Timer();
+				Cursor.Position = new Point(0, 0);
+				Application.DoEvents();
+				Timer objWait = WhenShown<frmInfo>(delegate(frmInfo objInfo)
+				{
+					bShown = true;
+					// the pointer moves onto the hint, far from where it was when the hint opened
+					Cursor.Position = objInfo.PointToScreen(new Point(objInfo.ClientSize.Width - 5, objInfo.ClientSize.Height / 2));
+					objLater.Interval = 1000;
+					objLater.Tick += delegate
+					{
+						objLater.Stop();
+						bStillOpen = true;
+						objInfo.Close();
+					};
+					objLater.Start();
+				});
+				objSource.Values = "A1:A5:B";
+				objWait.Dispose();
+				objLater.Dispose();
+
+				Assert.True(bShown);
+				Assert.False(bStillOpen);
+			}
+		}
+
+		[Fact]
+		public void CellsSelectedOnASheetNamedWithASpaceAreWrittenAsAQuotedAddress()
+		{
+			Excel.Range objCell = mobjXL.get_Range("C1");
+			Excel.Worksheet objData = (Excel.Worksheet)mobjXL.ActiveWorkbook.Worksheets.Add();
+			objData.Name = "My Data";
+			objCell.Worksheet.Activate();
+			// a hint for text taken as invalid is closed here
+			Timer objWait = WhenShown<frmInfo>(delegate(frmInfo objInfo) { objInfo.Close(); });
+			try
+			{
+				using (SparkEdit objEditor = OpenEditor("=Sparkline(A1:A5)"))
+				{
+					ctlRange objSource = Get<ctlAddress>(objEditor, "mctlAddress").Source;
+					objSource.TxtBox.Focus();
+					Excel.Range objSelection = objData.get_Range("A1:A5");
+					objSelection.Select();
+					mobjXL.RaiseSheetSelectionChange(objData, objSelection);
+
+					Get<Button>(objEditor, "btnOK").PerformClick();
+				}
+				Assert.Equal("=Sparkline('My Data'!A1:A5)", objCell.FormulaLocal);
+				// and read back when the editor opens on the cell again
+				using (SparkEdit objEditor = new SparkEdit(mobjXL, objCell))
+					Assert.Equal("'My Data'!A1:A5", Get<ctlAddress>(objEditor, "mctlAddress").Source.Values);
+			}
+			finally
+			{
+				objWait.Dispose();
 			}
 		}
 

@@ -159,5 +159,26 @@ namespace SparkMaker.Tests
 				Assert.Null(objXL.get_Range("C2").Value2);
 			}
 		}
+
+		[Fact]
+		public void PreviewRedrawReleasesTheImageItReplaces()
+		{
+			License.Request();
+			using (SparkLines.SparkMaker objDlg = new SparkLines.SparkMaker())
+			{
+				objDlg.WhichHost = WhichHostEnum.Excel;
+				objDlg.Show();
+				PictureBox objPreview = (PictureBox)objDlg.Controls.Find("mpicPreview", true)[0];
+				objDlg.BarText = "1\r\n2\r\n4";
+				Image objOld = objPreview.Image;
+				Assert.NotNull(objOld);
+
+				// the user types one more value: the preview is drawn again
+				objDlg.BarText = "1\r\n2\r\n4\r\n3";
+				Assert.NotSame(objOld, objPreview.Image);
+				// the replaced picture is released: a disposed image has no size left
+				Assert.Throws<ArgumentException>(() => objOld.Width);
+			}
+		}
 	}
 }

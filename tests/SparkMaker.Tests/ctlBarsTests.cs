@@ -13,6 +13,17 @@ namespace SparkMaker.Tests
 			return objParent.Controls.Find(strName, true)[0];
 		}
 
+		/// <summary>The dialog set up as OfficeHost.InitSparkMaker and SetSelection do, on Bars.</summary>
+		static SparkLines.SparkMaker ShowBarsDialog(Excel.Application objXL)
+		{
+			var objDlg = new SparkLines.SparkMaker();
+			objDlg.WhichHost = WhichHostEnum.Excel;
+			objDlg.BeforeInsert += (s, e) => objDlg.XLRange = objXL.ActiveCell;
+			objDlg.Show();
+			((ComboBox)Find(objDlg, "cboSparkType")).SelectedIndex = 0;
+			return objDlg;
+		}
+
 		[Fact]
 		public void BarsTypedInDialogAreInsertedAsBarFontText()
 		{
@@ -21,14 +32,8 @@ namespace SparkMaker.Tests
 			Excel.Application objXL = new Excel.Application();
 			Excel.Range objCell = objXL.ActiveCell;
 
-			// set up as OfficeHost.InitSparkMaker and SetSelection do
-			using (var objDlg = new SparkLines.SparkMaker())
+			using (var objDlg = ShowBarsDialog(objXL))
 			{
-				objDlg.WhichHost = WhichHostEnum.Excel;
-				objDlg.BeforeInsert += (s, e) => objDlg.XLRange = objXL.ActiveCell;
-				objDlg.Show();
-
-				((ComboBox)Find(objDlg, "cboSparkType")).SelectedIndex = 0;
 				ctlBars objBars = (ctlBars)Find(objDlg, "ctlBars");
 				Find(objBars, "txtValues").Text = "3 5 -2 8 1";
 				((Button)Find(objDlg, "btnInsert")).PerformClick();
@@ -47,6 +52,27 @@ namespace SparkMaker.Tests
 			Assert.Equal(strText, (string)objCell.FormulaR1C1);
 			for (int i = 1; i <= 5; i++)
 				Assert.Equal("Pelmerel SparkFonts 5 Bars", objCell.get_Characters(i, 1).Font.Name.ToString());
+		}
+
+		[Fact]
+		public void PerMilleSymbolAfterTheLastValueIsWrittenAsIs()
+		{
+			License.Request();
+			Excel.Application objXL = new Excel.Application();
+			Excel.Range objCell = objXL.ActiveCell;
+
+			using (var objDlg = ShowBarsDialog(objXL))
+			{
+				ctlBars objBars = (ctlBars)Find(objDlg, "ctlBars");
+				Find(objBars, "txtValues").Text = "3 5 -2 8 1";
+				((CheckBox)Find(objBars, "chkLastVal")).Checked = true;
+				((RadioButton)Find(objBars, "radAfter")).Checked = true;
+				((ComboBox)Find(objBars, "cboSpecialChars")).SelectedItem = "\u2030";
+				((Button)Find(objDlg, "btnInsert")).PerformClick();
+			}
+
+			// the last value 1 with the per-mille sign after it, not 1000
+			Assert.EndsWith(" 1\u2030", (string)objCell.FormulaR1C1);
 		}
 
 		[Fact]
@@ -70,7 +96,7 @@ namespace SparkMaker.Tests
 			}
 			finally
 			{
-				objKey.SetValue("SaveBeforeClose", 0);
+				Registry.CurrentUser.CreateSubKey(@"Software\Pelmerel & Company\SparkMaker").SetValue("SaveBeforeClose", 0);
 			}
 		}
 	}

@@ -207,9 +207,8 @@ namespace SparkMaker
 		[ComRegisterFunction()]
 		public static void RegisterClass(Type objType)
 		{
-			// Any registry failure, such as missing rights on HKCR, is traced and swallowed, so
-			// registration never throws back to the caller. Keys written before the failure stay
-			// in place.
+			// Any registry failure, such as missing rights on HKCR, is traced and thrown back to
+			// the caller, so registration fails. Keys written before the failure stay in place.
 			try
 			{
 				string		i_strKeyName;
@@ -225,15 +224,18 @@ namespace SparkMaker
 				// The default value of InprocServer32 points at mscoree.dll in the system folder,
 				// so COM loads this class through the .NET runtime.
 				rk.SetValue ("", sSystemDir);
+				rk.Close ();
 
 				//   Programmablee element of registry key
 				i_strKeyName = "CLSID\\{" + objType.GUID.ToString ().ToUpper () + "}\\Programmable";
 				rk = Registry.ClassesRoot.CreateSubKey (i_strKeyName);
 				rk.SetValue ("", "Pelmerel SparkMaker Functions");
+				rk.Close ();
 					
 				// The ProgID key contains formal ProgID for this class.
 				rk = Registry.ClassesRoot.CreateSubKey ("SparkMaker.Connect");
 				rk.SetValue ("", "Pelmerel SparkMaker Functions");
+				rk.Close ();
 
 				//    (Excel 2002)
 				rk = Registry.CurrentUser.OpenSubKey ("Software\\Microsoft\\Office\\10.0\\Excel\\Options", true);
@@ -254,6 +256,7 @@ namespace SparkMaker
 			catch (Exception ex)
 			{
 				Tracing.TraceException ( ex );
+				throw;
 			}
 		}
 
@@ -298,6 +301,7 @@ namespace SparkMaker
 							break;
 						}
 					}
+					objKey.Close ();
 				}
 			}
 			catch ( Exception ex )

@@ -155,6 +155,7 @@ namespace SparkMaker
                                 "ToolbarVisiblePPT{0}",
                                 this.mobjAppPPT.Version),
                             1);
+                    objKey.Close();
 
                     // The registry value is cast straight to int, so a value stored as a string
                     // throws; the catch traces it and the result stays false.
@@ -208,6 +209,7 @@ namespace SparkMaker
                 objSubKey = Registry.Users.OpenSubKey(".DEFAULT\\" + strSubKey);
 
                 if (objSubKey != null) bResult = true;
+                if (objSubKey != null) objSubKey.Close();
             }
             catch (Exception e)
             {
@@ -234,6 +236,7 @@ namespace SparkMaker
                 {
                     // Only a DWORD equal to 1 means preview; a missing value reads as 0.
                     bResult = (int)objDefaultKey.GetValue("Preview", 0) == 1;
+                    objDefaultKey.Close();
                 }
             }
             catch (Exception e)
@@ -280,6 +283,7 @@ namespace SparkMaker
                                     "ToolbarVisiblePPT{0}",
                                     this.mobjAppPPT.Version),
                                 nValue);
+                        objKey.Close();
                     }
 
                     // The visibility is written only when it differs, to avoid needless COM
@@ -792,6 +796,7 @@ namespace SparkMaker
                             this.mobjSparkDlg.LinkInsertFormula.Click += new EventHandler(LinkInsertFormula_Click);
                         }
                     }
+                    SparkOffice.ExcelResetThreadCulture();
                 }
             }
             catch (Exception ex)
@@ -936,7 +941,7 @@ namespace SparkMaker
                 string  strVersion = ((Excel._Application)this.mobjAppExcel).Version;
                 // double.Parse uses the thread culture that was just set, so "11.0" parses
                 // correctly even where the decimal separator is a comma. No reset follows in this
-                // method.
+                // method; the caller resets it.
                 fResult = double.Parse(strVersion);
             }
             catch (Exception e)
@@ -1137,6 +1142,10 @@ namespace SparkMaker
                     if (Target != null)
                     {
                         SparkOffice.ExcelSetThreadCulture(this.mobjAppExcel);
+
+                        // Cleared first, so a formula cell found by an earlier right-click whose
+                        // menu went unused is not opened for this one.
+                        this.mobjFormulaCell = null;
 
                         // A formula cell gets caption 100; a data cell referenced by such a
                         // formula also gets 100 and stores that formula cell in mobjFormulaCell,
