@@ -60,8 +60,6 @@ namespace Installer
         /// </summary>
         private Assembly GetAssembly()
         {
-            Assembly assembly = null;
-
             string path = base.Context.Parameters[ParamNameAssemblyFile];
             // A missing parameter fails the current install step.
             if (path == null) throw new InstallException("AssemblyFile is not set.");
@@ -70,8 +68,7 @@ namespace Installer
             path = String.Format(@"{0}\{1}", app.Directory.FullName, path);
             Tracing.LogMessage(path);
 
-            assembly = Assembly.LoadFrom(path);
-            return assembly;
+            return Assembly.LoadFrom(path);
         }
 
         public override void Commit(IDictionary savedState)
