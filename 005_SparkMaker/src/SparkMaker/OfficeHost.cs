@@ -337,15 +337,15 @@ namespace SparkMaker
             string tooltipText,
             Office._CommandBarButtonEvents_ClickEventHandler clickHandler
         ){
-            object objBehind, objBefore, objTemporary;
-            objBehind = objBefore = objTemporary = System.Reflection.Missing.Value;
+            object objParameter, objBefore, objTemporary;
+            objParameter = objBefore = objTemporary = System.Reflection.Missing.Value;
 
             // Position 1 is the Id argument of Controls.Add; Missing leaves the remaining optional
             // arguments at their defaults.
             Office.CommandBarButton btn = (Office.CommandBarButton)bar.Controls.Add(
                 Office.MsoControlType.msoControlButton,
                 1,
-                objBehind,
+                objParameter,
                 objBefore,
                 objTemporary);
 
