@@ -190,7 +190,6 @@ namespace SparkEditor
 
                 // the color, button owns
                 Color clr = ((ctlButton)objButton.Parent).Color;
-                Control ctlUp = (ctlButton)objButton.Parent;
 
                 // show the dialog
                 bool bSelect = SparkEdit.ColorPicker(pt, this, ref clr);
