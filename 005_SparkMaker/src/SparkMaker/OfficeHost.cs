@@ -959,8 +959,6 @@ namespace SparkMaker
         {
             try
             {
-                string  strCaption = btn.Caption;
-                
                 if (btn.Caption == "SparkMaker3")
                 {
                     this.InitSparkMaker();
