@@ -30,7 +30,7 @@ namespace SparkEditor
 			try
 			{
 				//event handlers
-				btnCol.Button.Click += new EventHandler(btnPos_Click);
+				btnCol.Button.Click += new EventHandler(btnCol_Click);
 				
 				//tool tips
 				InitToolTips();
@@ -155,7 +155,7 @@ namespace SparkEditor
 		#endregion
 		#region events
 
-		private void btnPos_Click(object sender, EventArgs e)
+		private void btnCol_Click(object sender, EventArgs e)
 		{
 			try
 			{
