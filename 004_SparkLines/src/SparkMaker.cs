@@ -935,9 +935,7 @@ namespace SparkLines
 		{
 			try
 			{
-				Microsoft.Win32.RegistryKey regKey = null;
-				
-				regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mstrRootKey);
+				Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mstrRootKey);
 				if (regKey != null)
 				{
 					// location of dialog box
@@ -1026,9 +1024,7 @@ namespace SparkLines
 		{
 			try
 			{
-				Microsoft.Win32.RegistryKey regKey = null;
-				
-				regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mstrRootKey);
+				Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(mstrRootKey);
 				if (regKey != null)
 				{
 					// location of dialog box
