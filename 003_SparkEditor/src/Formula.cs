@@ -152,12 +152,12 @@ namespace SparkEditor
 			bool b = true;
 			try{
 				strNumeric =  strNumeric.Trim();
-				string[] arstrNumebr = strNumeric.Split(" ".ToCharArray());
-				for(int i=0;i<arstrNumebr.Length;i++){
+				string[] arstrNumber = strNumeric.Split(" ".ToCharArray());
+				for(int i=0;i<arstrNumber.Length;i++){
 					// Runs of spaces produce empty items, which are skipped. An all-blank string
 					// returns true.
-					if(arstrNumebr[i].Length>0)
-						b = IsNumericTyped(arstrNumebr[i]);
+					if(arstrNumber[i].Length>0)
+						b = IsNumericTyped(arstrNumber[i]);
 					if(!b)break;
 				}
 			}

@@ -68,12 +68,12 @@ namespace SparkEditor
                 IDataObject iData = Clipboard.GetDataObject();
                 // With no text on the clipboard this is null and the Replace below throws; the
                 // catch traces it and the paste goes on unchanged.
-                string strXLApplication = (String)iData.GetData(DataFormats.UnicodeText);
+                string strText = (String)iData.GetData(DataFormats.UnicodeText);
 
                 // Only CRLF pairs are joined; a lone CR or LF is left in place.
-                strXLApplication = strXLApplication.Replace("\r\n", " ");
+                strText = strText.Replace("\r\n", " ");
 
-                Clipboard.SetDataObject(strXLApplication);
+                Clipboard.SetDataObject(strText);
             }
             catch (Exception err)
             {

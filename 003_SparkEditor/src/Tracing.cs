@@ -52,11 +52,11 @@ namespace SparkEditor
                     _Log.Flush();
                 }
             }
-            catch (Exception exPractice)
+            catch (Exception ex)
             {
                 // A failure while logging goes to the trace file instead of being thrown to the
                 // caller.
-                TraceException(exPractice);
+                TraceException(ex);
             }
         }
 

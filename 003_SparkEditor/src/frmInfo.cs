@@ -123,7 +123,7 @@ namespace SparkEditor
 		{
 			try
 			{
-				int intVar = Height - ClientSize.Height + 2;
+				int intBorder = Height - ClientSize.Height + 2;
 
 				Graphics g = txtInfo.CreateGraphics();
 				SizeF objSize = g.MeasureString(txtInfo.Text, txtInfo.Font);
@@ -131,7 +131,7 @@ namespace SparkEditor
 
 				int iLines = (int)(objSize.Width/txtInfo.Width + 0.5) + 1;
 
-				Height = (int)(iLines*(2.0F + objSize.Height)) + intVar;
+				Height = (int)(iLines*(2.0F + objSize.Height)) + intBorder;
 			}
 			catch(Exception err)
 			{
