@@ -887,7 +887,7 @@ namespace SparkLines
 		{
 			try
 			{
-				Help.ShowHelp((Control)this, HelpFile, HelpNavigator.TableOfContents);
+				Help.ShowHelp(this, HelpFile, HelpNavigator.TableOfContents);
 			}
 			catch (System.Exception objE)
 			{
