@@ -1688,7 +1688,7 @@ namespace SparkLines
 				
 				// The index must be valid both for mobjListPicBoxes and for mstrValArr.
 				// PreviewSpark keeps the two the same length.
-				PictureBox mPic = (PictureBox)mobjListPicBoxes[intIndex];
+				PictureBox objPic = (PictureBox)mobjListPicBoxes[intIndex];
 				switch (WhichHost)
 				{
 					case WhichHostEnum.Excel:
@@ -1702,7 +1702,7 @@ namespace SparkLines
 						}
 						else if (InsertType == InsertTypeEnum.Image)
 						{
-							mobjSparkOffice.CellInsertMeta(mPic.Image, mobjXLRange, MoveDir);
+							mobjSparkOffice.CellInsertMeta(objPic.Image, mobjXLRange, MoveDir);
 						}
 						break;
 					case WhichHostEnum.Word:
@@ -1713,7 +1713,7 @@ namespace SparkLines
 						}
 						else if (InsertType == InsertTypeEnum.Image)
 						{
-							mobjSparkOffice.WordInsertMeta(mPic.Image, mobjWDSel, MoveDir);
+							mobjSparkOffice.WordInsertMeta(objPic.Image, mobjWDSel, MoveDir);
 						}
 						break;
 					case WhichHostEnum.PowerPoint:
@@ -1724,7 +1724,7 @@ namespace SparkLines
 						}
 						else if (InsertType == InsertTypeEnum.Image)
 						{
-							mobjSparkOffice.PPTInsertMeta(mPic.Image, mobjPPTSel);
+							mobjSparkOffice.PPTInsertMeta(objPic.Image, mobjPPTSel);
 						}
 						break;
 				}
@@ -2126,7 +2126,7 @@ namespace SparkLines
 						// image width
 						int[] arrWidth = new int[1];
 						// image height
-						int arrHeight = 0;
+						int nHeight = 0;
 
 						// marge images together
 						for (int x=0; x<nBxes; x++)
@@ -2135,11 +2135,11 @@ namespace SparkLines
 							// add widths
 							arrWidth[0] = arrWidth[0] + objPic.Image.Width;
 							// and get the max height
-							arrHeight = Math.Max(arrHeight, objPic.Image.Height);
+							nHeight = Math.Max(nHeight, objPic.Image.Height);
 						}
 
 						// bitmap on which all sparklines should marge graphically
-						Bitmap objBitmap = new Bitmap(arrWidth[0], arrHeight);
+						Bitmap objBitmap = new Bitmap(arrWidth[0], nHeight);
 						Graphics gfxT = Graphics.FromImage(objBitmap); 
 						
 						int intMoveRight=0;
@@ -2161,7 +2161,7 @@ namespace SparkLines
 						arrPath[0] = string.Format("./images/mysparkticker{0}.png", 0);
 						e.Source = arrPath;
 						e.Width = arrWidth;
-						e.Height = arrHeight;
+						e.Height = nHeight;
 						e.Speed = 5;
 						objSender.Export(e);
 					}
