@@ -967,9 +967,9 @@ namespace SparkLines
 					// read settings
 					mnuSavebeforeClose.Checked = (int)regKey.GetValue("SaveBeforeClose", 0) == 1;
 					// The spark type is stored as the enum's integer value; when it is missing the
-					// default is 3. A value that matches no case leaves the combo box selection
+					// default is Bar. A value that matches no case leaves the combo box selection
 					// unchanged.
-					SparkTypeEnum objType = (SparkTypeEnum)regKey.GetValue("WhichSparkType", 3);
+					SparkTypeEnum objType = (SparkTypeEnum)regKey.GetValue("WhichSparkType", SparkTypeEnum.Bar);
 					switch (objType)
 					{
 						case SparkTypeEnum.Bar:

@@ -1247,7 +1247,7 @@ namespace SparkLines
 				// selected.
 				this.InitSpecialCharsCombo();
 				this.cboSpecialChars.SelectedIndex  = 0;
-				this.lnkStdDev.BackColor    = Color.FromArgb(189, 201, 217);
+				this.lnkStdDev.BackColor    = mcolStdDevCol;
 			}
 			catch(Exception exc)
 			{
