@@ -473,15 +473,15 @@ namespace SparkEditor
         }
         #endregion ShowCtlsColPos_Values
 
-        #region HeightCltStdDev
-        public int HeightCltStdDev
+        #region HeightCtlStdDev
+        public int HeightCtlStdDev
         {
             get
             {
                 return this.mctlStdDev.Height;
             }
         }
-        #endregion HeightCltStdDev
+        #endregion HeightCtlStdDev
         #region HeightCtlsColPos_Values
         public int HeightCtlsColPos_Values
         {
@@ -489,11 +489,11 @@ namespace SparkEditor
             {
                 // Sum of the two panels hidden together; with the designer sizes this is 54 + 24 =
                 // 78.
-                int iLocation = 0;
-                iLocation += this.mctlValues.Height;
-                iLocation += this.mctlColPosNeg.Height;
+                int iHeight = 0;
+                iHeight += this.mctlValues.Height;
+                iHeight += this.mctlColPosNeg.Height;
 
-                return iLocation;
+                return iHeight;
             }
         }
         #endregion HeightCtlsColPos_Values
