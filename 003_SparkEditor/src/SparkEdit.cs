@@ -1918,9 +1918,7 @@ namespace SparkEditor
 						// selection is returned instead.
 						if (!Char.IsNumber(strAddress, 0))
 						{
-							Excel.Range objRange = null;
-
-							objRange = GetRange(strAddress);
+							Excel.Range objRange = GetRange(strAddress);
 
 							if (objRange != null)
 							{
@@ -3675,9 +3673,7 @@ namespace SparkEditor
 		{
 			try
 			{
-				RegistryKey objRegKey = null;
-
-				objRegKey = Registry.CurrentUser.CreateSubKey(mstrRootKey);
+				RegistryKey objRegKey = Registry.CurrentUser.CreateSubKey(mstrRootKey);
 
 				if (objRegKey != null)
 				{
@@ -3784,9 +3780,7 @@ namespace SparkEditor
 		{
 			try
 			{
-				RegistryKey objRegKey = null;
-
-				objRegKey = Registry.CurrentUser.CreateSubKey(mstrRootKey);
+				RegistryKey objRegKey = Registry.CurrentUser.CreateSubKey(mstrRootKey);
 
 				if (objRegKey != null)
 				{
@@ -4351,9 +4345,7 @@ namespace SparkEditor
 
 			try
 			{
-				frmColPicker dlg;
-
-				dlg = new frmColPicker(objParent, objLoc);
+				frmColPicker dlg = new frmColPicker(objParent, objLoc);
 
 				dlg.ShowAutomatic = bShowAutomatic;
 
