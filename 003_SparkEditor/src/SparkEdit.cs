@@ -778,7 +778,7 @@ namespace SparkEditor
 					// correctly under non-English Excel.
 					mobjFormula = new Formula((string)mobjFormulaRange.FormulaLocal, SparkOffice.ExcelListSeparator(mobjAppXL));
 
-					object obj = (object)false;
+					object obj = false;
 
 					string strCellAddress = mobjFormulaRange.get_Address(obj, obj, Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 
@@ -1034,7 +1034,7 @@ namespace SparkEditor
 			{
 				if (mobjFormulaRange != null)
 				{
-					object obj = (object)false;
+					object obj = false;
 
 					string strOldAddress = mobjFormulaRange.get_Address(obj, obj,
 						Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
@@ -2073,19 +2073,19 @@ namespace SparkEditor
 
 					Excel.Range objSelection = (Excel.Range)mobjAppXL.Selection;
 
-					object obj = (object)false;
+					object obj = false;
 
 					// The first address has relative row and column (A1). The second, with both
 					// flags true, is absolute ($A$1).
 					string strCell = objSelection.get_Address(obj, obj, Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 
 					//Zellenadresse mit relativen Zelladressen
-					obj = (object)true;
+					obj = true;
 
 					string strRefCell = objSelection.get_Address(obj, obj, Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 					XLSourceRangeNumFormat = objSelection.NumberFormat as string;
 
-					mstrXLSourceRangeFont = ((object)objSelection.Font.Name).ToString();
+					mstrXLSourceRangeFont = objSelection.Font.Name.ToString();
 
                     SparkOffice.ExcelResetThreadCulture();
 
