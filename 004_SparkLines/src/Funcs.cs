@@ -684,7 +684,7 @@ namespace SparkLines
 							col = mobjSpark.Colors[intValue];
 						else
 							col = mobjSpark.Colors[intValue*2];
-						using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
+						using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, pntValue[intValue].X-1.5f, pntValue[intValue].Y-1.5f, 3f,3f,0,360);
 					}
 				}
 				else
@@ -703,7 +703,7 @@ namespace SparkLines
 							|| mobjSpark.ShowMaxMin && dVal == mobjSpark.MaxVal)
 						{
 							col = mobjSpark.Colors[intValue+intCol];
-							using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, (float)pntValue[intValue].X-1.5f, (float)pntValue[intValue].Y-1.5f, 3f,3f,0,360);
+							using(Brush objBrush = new SolidBrush(col)) objGrfx.FillPie(objBrush, pntValue[intValue].X-1.5f, pntValue[intValue].Y-1.5f, 3f,3f,0,360);
 							intCol++;
 						}
 					}

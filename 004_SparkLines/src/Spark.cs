@@ -1515,7 +1515,7 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 								// F = r² / ((1-r²)/(n-2)), with 1 and n-2 degrees of freedom.
 								// Example: r = 0.9 and n = 5 give 0.81/(0.19/3) ≈ 12.8.
 								double Fscore = osquared / 1 / ( (1.0 - osquared ) / ( DataSetLength - 1 - 1 ) );
-								double F1mal05 = (double)Statistics.FINV_05_1(DataSetLength - 1 - 1);
+								double F1mal05 = Statistics.FINV_05_1(DataSetLength - 1 - 1);
 								// A zero critical value (for example too few points) marks the
 								// test as undecidable with -1, and no arrow is produced.
 								if( F1mal05 == 0 ){

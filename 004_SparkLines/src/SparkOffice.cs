@@ -48,7 +48,7 @@ namespace SparkLines
 				ExcelSetThreadCulture(objRange.Application);
 				// The spark text goes in before it is formatted, because CellFormatSpark reaches
 				// its parts through 1-based character positions in this text.
-				objRange.FormulaR1C1 = (string)objSpark.SparkAsString;
+				objRange.FormulaR1C1 = objSpark.SparkAsString;
 				CellFormatSpark(objSpark, objRange);
 				// AutoFit runs after formatting so the column and row are sized for the spark
 				// fonts and not the default font.
@@ -1548,7 +1548,7 @@ namespace SparkLines
 						{
 							// The trend glyphs are stored offset by 4096. InsertSymbol takes the
 							// real code in the trend font.
-							int intVal = (int)chAr[i] - 4096;
+							int intVal = chAr[i] - 4096;
 							object objFontName = objSpark.TrendFont.Name;
 							object objUnicode = true;
 							object objSymbolID = Missing.Value;
@@ -1740,7 +1740,7 @@ namespace SparkLines
 				}
 
 				// clear selection
-				objSel.ShapeRange.TextFrame.TextRange.Characters(intPos + 1, (int)0).Select();
+				objSel.ShapeRange.TextFrame.TextRange.Characters(intPos + 1, 0).Select();
 				objSel.Unselect();
 			}
 			catch (Exception exc)
