@@ -194,8 +194,7 @@ namespace SparkLines
 				{
 					// The height is fixed: 2 + 20 + 2 = 24, matching the spark height of 20,
 					// whatever the font size.
-					int intHeight = intPadTop + 20 + intPadBot;
-					return intHeight;
+					return intPadTop + 20 + intPadBot;
 				}
 			}
 			/// <summary>
@@ -410,7 +409,6 @@ namespace SparkLines
 					}
 					if(mobjSpark.ShowMaxMin)
 					{
-						strVal = null;
 						strVal = mobjSpark.MinMaxBracketOpen;
 						mobjSparkCoord.rectBO.Size = objGrfx.MeasureString(strVal,objFont).ToSize();
 						strVal = mobjSpark.MinValString;

@@ -2258,8 +2258,7 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 		/// </summary>
 		public int IndexFirst{
 			get{
-				int index = 0;
-				return index;
+				return 0;
 			}
 		}
 

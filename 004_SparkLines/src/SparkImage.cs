@@ -273,7 +273,6 @@ namespace SparkLines
           {     
            // All five min/max pieces are measured separately because SparkSize chains their
            // positions, each starting where the previous width ends.
-           strText = null;
            strText = mobjSpark.MinMaxBracketOpen;
            objSize.szMinMaxBracketOpen = g.MeasureString(strText,objFont).ToSize();
            strText = mobjSpark.MinValString;
