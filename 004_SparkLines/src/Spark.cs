@@ -305,9 +305,9 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 		private void EncodeHorBar( double[] darrNumbers ){
 			// Each output char is one of these bases plus a width in units. With HBWidth between
 			// 10 and 50, the offsets stay between 0 and 125.
-			const int m_NEGEMPTY = 0xe0fd;
-			const int m_NEGVALUE = 0xe17b;
-			const int m_POSEMPTY = 0xe1f9;
+			const int m_EMPTY = 0xe0fd;
+			const int m_FILLED = 0xe17b;
+			const int m_OUTLINE = 0xe1f9;
 
 			try{
 				if(darrNumbers == null || darrNumbers.Length < 1) return;
@@ -385,12 +385,12 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 				mcharCodes = new char[3];
 				// The middle char picks the filled or the outline glyph set. For any other type it
 				// stays '\0'.
-				mcharCodes[0] = (char) (m_NEGEMPTY + mintHBNegSpace );
+				mcharCodes[0] = (char) (m_EMPTY + mintHBNegSpace );
 				if( SparkType == SparkTypeEnum.HorBar )
-					mcharCodes[1] = (char) ( m_NEGVALUE + mintHBVal );
+					mcharCodes[1] = (char) ( m_FILLED + mintHBVal );
 				else if( SparkType == SparkTypeEnum.HorBarOutline )
-					mcharCodes[1] = (char) (m_POSEMPTY + mintHBVal);
-				mcharCodes[2] = (char) (m_NEGEMPTY + mintHBPosSpace );
+					mcharCodes[1] = (char) (m_OUTLINE + mintHBVal);
+				mcharCodes[2] = (char) (m_EMPTY + mintHBPosSpace );
 			}
 			catch(Exception ex){
 				Tracing.TraceException( ex );
