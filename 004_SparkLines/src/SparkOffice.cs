@@ -1183,15 +1183,15 @@ namespace SparkLines
 					{
 						// The color is parsed from its text. Values such as 3.5 fail, the catch
 						// logs the error, and the color stays black.
-						int dblCol = int.Parse(objCol.ToString());
+						int intCol = int.Parse(objCol.ToString());
 						// Values from 0 to 56 are Excel palette indexes, where 0 means automatic.
 						// Larger values are taken as raw ARGB, and their high byte becomes the
 						// alpha.
-						if (dblCol >= 0 && dblCol <= 56)
+						if (intCol >= 0 && intCol <= 56)
 						{
-							objColor = GetColorFromIndex(dblCol, ref bIsAutomaticColor);
+							objColor = GetColorFromIndex(intCol, ref bIsAutomaticColor);
 						}
-						else objColor = Color.FromArgb(dblCol);
+						else objColor = Color.FromArgb(intCol);
 					}
 					else 
 					{
