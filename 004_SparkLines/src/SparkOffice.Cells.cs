@@ -81,7 +81,7 @@ namespace SparkLines
 
 				// The target can't be written while Excel calculates, so it is stored and
 				// rendered by the calculate handler.
-				StoreAdress2(objSpark, objTgt);
+				StoreTargetAdress(objSpark, objTgt);
 				mintCalcCounter++;
 				ConnectCalcHandler();
 			}
@@ -154,9 +154,9 @@ namespace SparkLines
 				mintCalcCounter = 0;
 
 				// format calling cells
-				if (mobjHT != null)
+				if (mobjCallerSparks != null)
 				{
-					foreach (DictionaryEntry objEntry in mobjHT)
+					foreach (DictionaryEntry objEntry in mobjCallerSparks)
 					{
 						string[] strTemp = ((string)objEntry.Key).Split("!".ToCharArray());
 						Excel.Worksheet objWS = (Excel.Worksheet)mobjXLApp.Worksheets[strTemp[0]];
@@ -172,7 +172,7 @@ namespace SparkLines
 				}
 
 				// write sparks to targets
-				if (mobjHT2 != null) RenderTargetSparks();
+				if (mobjTargetSparks != null) RenderTargetSparks();
 			}
 			catch (Exception exc)
 			{

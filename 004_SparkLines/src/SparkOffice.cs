@@ -21,8 +21,8 @@ namespace SparkLines
 	/// </summary>
 	public partial class SparkOffice
 	{
-		private System.Collections.Hashtable mobjHT = null;
-		private System.Collections.Hashtable mobjHT2 = null;
+		private System.Collections.Hashtable mobjCallerSparks = null;
+		private System.Collections.Hashtable mobjTargetSparks = null;
 		private bool bCalcHandler = false;
 		private string mstrXLNumberGroupSep = null;
 		private string mstrXLDecimalSep = null;
@@ -717,10 +717,10 @@ namespace SparkLines
 				string strAdress = objTargetRange.get_Address(Type.Missing, Type.Missing,
 					Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 				strAdress = objTargetRange.Worksheet.Name + "!" + strAdress;
-				if (mobjHT == null) mobjHT = new System.Collections.Hashtable();
+				if (mobjCallerSparks == null) mobjCallerSparks = new System.Collections.Hashtable();
 				// The key is "Sheet!A1-address". Storing again at the same target replaces the
 				// earlier spark, so each cell keeps only the last spark stored for it.
-				mobjHT[strAdress] = objSpark;
+				mobjCallerSparks[strAdress] = objSpark;
 			}
 			catch (Exception exc)
 			{
@@ -731,15 +731,15 @@ namespace SparkLines
 		/// <summary>
 		/// Storeges a adress in a hashtable.
 		/// </summary>
-		private void StoreAdress2(Spark objSpark, Excel.Range objTargetRange)
+		private void StoreTargetAdress(Spark objSpark, Excel.Range objTargetRange)
 		{
 			try
 			{
 				string strAdress = objTargetRange.get_Address(Type.Missing, Type.Missing,
 					Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
 				strAdress = objTargetRange.Worksheet.Name + "!" + strAdress;
-				if (mobjHT2 == null) mobjHT2 = new System.Collections.Hashtable();
-				mobjHT2[strAdress] = objSpark;
+				if (mobjTargetSparks == null) mobjTargetSparks = new System.Collections.Hashtable();
+				mobjTargetSparks[strAdress] = objSpark;
 			}
 			catch (Exception exc)
 			{
@@ -1290,28 +1290,28 @@ namespace SparkLines
 		{
 			try
 			{
-				ArrayList objTargets = new ArrayList();
-				ArrayList objSrcAdresses = new ArrayList();
+				ArrayList objSparks = new ArrayList();
+				ArrayList objTgtAdresses = new ArrayList();
 				
 				// collect targets
-				foreach (DictionaryEntry objEntry in mobjHT2)
+				foreach (DictionaryEntry objEntry in mobjTargetSparks)
 				{
 					// spark
-					objTargets.Add(objEntry.Value);
+					objSparks.Add(objEntry.Value);
 					// target address
-					objSrcAdresses.Add(objEntry.Key);
+					objTgtAdresses.Add(objEntry.Key);
 				}
 
 				// write sparks to targets
 				Excel.Worksheet objWS = null;
-				for(int i = 0; i < objSrcAdresses.Count; i++)
+				for(int i = 0; i < objTgtAdresses.Count; i++)
 				{
 					// The stored key is split at "!". A sheet name that itself contains "!" would
 					// break this split.
-					string[] strTemp = ((string)objSrcAdresses[i]).Split("!".ToCharArray());
+					string[] strTemp = ((string)objTgtAdresses[i]).Split("!".ToCharArray());
 					objWS = (Excel.Worksheet)mobjXLApp.Worksheets[strTemp[0]];
 					Excel.Range objTgt = objWS.get_Range(strTemp[1], Type.Missing);
-					Spark objSpark = (Spark)objTargets[i];
+					Spark objSpark = (Spark)objSparks[i];
 					
 					// get address of spark that points to the target
 					string strAddress = objTgt.get_Address(Type.Missing,Type.Missing,
