@@ -561,7 +561,7 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 
 		/// <summary>
 		/// A variant of EncodeBar with the same font selection but different code bases. Nothing in
-		/// the shown code calls it. Note that here dmax must be strictly positive for the positive
+		/// this class calls it. Note that here dmax must be strictly positive for the positive
 		/// fonts.
 		/// </summary>
 		private void EncodeBar2( double[] darrNumbers ){

@@ -407,7 +407,7 @@ namespace SparkLines
    public Size szMinMaxBracketClose;
 
    /// <summary>
-   /// This field is never assigned in the code shown, so the spark glyphs are drawn at its default
+   /// This field is never assigned, so the spark glyphs are drawn at its default
    /// Y of 0 while all legend text sits at Y 8.
    /// </summary>
    private float mfYPos;
