@@ -1511,10 +1511,10 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 
 								//F-Test durchfuehren
 								//Prüfung der Korrelation auf Signifikanz
-								double osquared = mobjTrendData.CC*mobjTrendData.CC;
+								double rsquared = mobjTrendData.CC*mobjTrendData.CC;
 								// F = r² / ((1-r²)/(n-2)), with 1 and n-2 degrees of freedom.
 								// Example: r = 0.9 and n = 5 give 0.81/(0.19/3) ≈ 12.8.
-								double Fscore = osquared / 1 / ( (1.0 - osquared ) / ( DataSetLength - 1 - 1 ) );
+								double Fscore = rsquared / 1 / ( (1.0 - rsquared ) / ( DataSetLength - 1 - 1 ) );
 								double F1mal05 = Statistics.FINV_05_1(DataSetLength - 1 - 1);
 								// A zero critical value (for example too few points) marks the
 								// test as undecidable with -1, and no arrow is produced.
@@ -1544,8 +1544,8 @@ using Marshal = System.Runtime.InteropServices.Marshal;
 											dFactor = 4;
 											break;
 									}
-									double dDenominator = mobjTrendData.B * dMul / dFactor;
-									double dAtan = Math.Atan( dDenominator );
+									double dSlope = mobjTrendData.B * dMul / dFactor;
+									double dAtan = Math.Atan( dSlope );
 									double dGrads = dAtan * 180/Math.PI;
 									//dGrads = +90...-90
 
