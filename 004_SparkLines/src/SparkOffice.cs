@@ -960,10 +960,10 @@ namespace SparkLines
 				// by type
 				switch (intType)
 				{
-					case 0: 
+					case (int)HorBarTypeEnum.Filled: 
 						objSparkType = SparkTypeEnum.HorBar;
 						break;
-					case 1: 
+					case (int)HorBarTypeEnum.Outline: 
 						objSparkType = SparkTypeEnum.HorBarOutline;
 						break;
 				}
