@@ -205,7 +205,7 @@ namespace SparkLines
 			{
 				try
 				{
-					rectFirst.X = 2;
+					rectFirst.X = intPadLeft;
 					rectSpark.X = rectFirst.X + rectFirst.Width;
 					rectLast.X = rectSpark.X + rectSpark.Width;
 					rectTrend.X = rectLast.X + rectLast.Width;
