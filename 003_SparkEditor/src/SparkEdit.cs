@@ -487,7 +487,7 @@ namespace SparkEditor
 				}
 
 				// If nothing parsed, dValues is left as the caller passed it, which is null in
-				// every call shown here.
+				// every call.
 				if (list != null && list.Count > 0)
 				{
 					dValues = new double[list.Count];
