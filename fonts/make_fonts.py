@@ -1,5 +1,5 @@
 # Makes the blank placeholder spark fonts (run once: /usr/bin/python3 make_fonts.py, needs python3-fonttools).
-# Family names and code points as 004_SparkLines/src/Spark.cs (FontName, Encode*) uses them; no art.
+# Family names and code points as SparkLines/src/Spark.cs (FontName, Encode*) uses them; no art.
 from fontTools.fontBuilder import FontBuilder
 from fontTools.pens.ttGlyphPen import TTGlyphPen
 
