@@ -219,11 +219,11 @@ namespace SparkMaker
 				RegistryKey rk = Registry.ClassesRoot.CreateSubKey (i_strKeyName);
 
 				// Note the file path is "" - this automatically registers the correct path on each computer.
-				String sSystemDir = String.Format ("{0}\\mscoree.dll", System.Environment.GetFolderPath (Environment.SpecialFolder.System));
+				String sMscoreePath = String.Format ("{0}\\mscoree.dll", System.Environment.GetFolderPath (Environment.SpecialFolder.System));
 
 				// The default value of InprocServer32 points at mscoree.dll in the system folder,
 				// so COM loads this class through the .NET runtime.
-				rk.SetValue ("", sSystemDir);
+				rk.SetValue ("", sMscoreePath);
 				rk.Close ();
 
 				//   Programmablee element of registry key
@@ -310,7 +310,7 @@ namespace SparkMaker
 			}
 		}
 
-		#region Regional Settings
+		#region Worksheet functions
 
 		/// <summary>
 		/// The *Colored worksheet functions always return their own name in braces as the cell
