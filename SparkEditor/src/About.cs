@@ -279,7 +279,7 @@ namespace SparkEditor
             }
         }
         #endregion
-        #region rtfReadMe_KeyDown
+        #region rtbReadMe_KeyDown
         /// <summary>
         /// Forwards keys so Escape closes the dialog while the read-only text box has focus.
         /// </summary>

@@ -367,7 +367,7 @@ namespace SparkEditor
                 return this.mctlValues.ButtonColTrend.Color;
             }
         }
-        #endregion TrendColor
+        #endregion ColorTrend
 
         #region ColorStdDev
         public Color ColorStdDev
